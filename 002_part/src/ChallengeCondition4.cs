@@ -1,0 +1,89 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Survival challenge against a hidden Boss2AI. Unlike ChallengeCondition2, nothing is refreshed
+/// once the panel is showing.
+/// </summary>
+public class ChallengeCondition4 : MonoBehaviour {
+
+    public GameObject ScorePanel;
+    public GameObject Timer;
+    private float tmpTime;
+    public GameObject boss;
+    private GameObject b;
+
+    public float timeWanted = 45.0f;
+    public float bossLifePercentage = 100.0f;
+
+    // Use this for initialization
+    void Start () {
+
+        GameObject GameManager = GameObject.Find("GameManager");
+
+        GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
+        GameManager.GetComponent<InputManager>().canSlowTime = false;
+
+
+        b = Instantiate(boss);
+
+        // The boss is hidden by turning off its sprites, but its components keep running.
+        SpriteRenderer[] rend = b.GetComponentsInChildren<SpriteRenderer>();
+        foreach (var item in rend)
+            item.enabled = false;
+    }
+
+    public string TimeToString(float time)
+    {
+        int sec = (int)(time % 60);
+        int min = (int)(time / 60);
+        int min2 = min % 60;
+        int h = min / 60;
+
+        return h.ToString("00") + ":" + min2.ToString("00") + ":" + sec.ToString("00");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (ScorePanel.activeSelf)
+        {
+            Timer.SetActive(false);
+            return;
+        }
+
+        // Surviving for timeWanted always counts as success, and the elapsed time replaces the
+        // score text.
+        if (!(tmpTime < timeWanted))
+        {
+            Timer.SetActive(false);
+
+            GameObject GameManager = GameObject.Find("GameManager");
+
+            GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
+            GameManager.GetComponent<InputManager>().canSlowTime = false;
+            GameManager.GetComponent<InputManager>().canMove = false;
+
+            GameObject.Find("Player Controller").GetComponent<CreditManager>().isInvunerable = true;
+
+
+            GameObject.Find("GameManager").GetComponent<ScoreManager>().ShowScorePanel(false);
+
+            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(tmpTime);
+        }
+        else
+        {
+            // Holding life at bossLifePercentage keeps Boss2AI in one attack phase for the whole
+            // challenge.
+            if (b.GetComponentInChildren<Boss2AI>().enabled)
+                b.GetComponentInChildren<LifeManager>().SetLifePercentage(bossLifePercentage);
+
+            GameObject GameManager = GameObject.Find("GameManager");
+            GameManager.GetComponent<InputManager>().canSlowTime = false;
+
+            Timer.SetActive(true);
+            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - tmpTime));
+            tmpTime += Time.deltaTime;
+        }
+    }
+}

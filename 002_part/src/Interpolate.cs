@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// Maps elapsed time onto min..max with a curve from Calc; call Init, then Update every frame, then
+/// Get.
+/// </summary>
+public abstract class Interpolate
+{
+	private float endTime;
+	private float min;
+	private float max;
+	private float currentTmp;
+	private bool isRunning;
+
+	public void Stop()
+	{
+		isRunning = false;
+	}
+
+	public void Init(float min, float max, float endTime)
+	{
+		currentTmp = 0f;
+		this.endTime = endTime;
+		this.min = min;
+		this.max = max;
+		isRunning = true;
+	}
+	
+	public bool IsRunning()
+	{
+		return isRunning;
+	}
+	
+	public void Update () 
+	{
+	    currentTmp += Time.deltaTime;
+	    // Time is not clamped, so Get can go past max after the end.
+	    if (currentTmp > endTime)
+	    {
+	        isRunning = false;
+	    }
+	}
+	
+	public float Get()
+	{
+		// endTime of 0 divides by zero.
+		float nTmp = currentTmp/ endTime;
+		float res = Calc(nTmp);
+		return (max-min) * res + min;
+	}
+	
+	protected abstract float Calc(float nTmp);
+}

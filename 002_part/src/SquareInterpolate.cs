@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts slow and speeds up: halfway in gives a quarter of the range.
+/// </summary>
+public class SquareInterpolate : Interpolate
+{
+	protected override float Calc(float nTmp)
+	{
+		return nTmp*nTmp;
+	}
+}

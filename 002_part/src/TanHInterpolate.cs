@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Eases out; at the end it reaches about 0.996, not exactly 1.
+/// </summary>
+public class TanHInterpolate : Interpolate
+{
+	protected override float Calc(float nTmp)
+	{
+		return (float)Math.Tanh(Mathf.PI*nTmp);
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Cubic ease-out: halfway in gives 0.875 of the range.
+/// </summary>
+public class FastThenSlowInterpolate : Interpolate
+{
+	protected override float Calc(float nTmp)
+	{
+		return Mathf.Pow(nTmp - 1, 3) + 1;
+	}
+}
