@@ -86,6 +86,7 @@ namespace UnityEngine
                 transform = t;
             }
             Attach(c);
+            Cloner.InitSerialized(c);
             return c;
         }
 
@@ -312,15 +313,30 @@ namespace UnityEngine
             return copy;
         }
 
+        static bool Serialized(FieldInfo f, bool engine) =>
+            !f.IsNotSerialized && !f.IsInitOnly && (engine || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+
+        /// <summary>As the serializer leaves them, a game component's arrays, lists and strings are empty, never null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            for (Type t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (Serialized(f, false) && f.GetValue(c) == null)
+                    {
+                        if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                        else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                        else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    }
+        }
+
         // The engine's own types copy all their state; the game's copy public and [SerializeField] fields.
         static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
         {
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
                     bool engine = t.Assembly == typeof(Object).Assembly;
-                    if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!Serialized(f, engine)) continue;
                     if (TryCopy(f.GetValue(from), f.FieldType, map, engine, out object value)) f.SetValue(to, value);
                 }
         }

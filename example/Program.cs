@@ -1,0 +1,67 @@
+// The start: plays level "1" as the engine would, with the player's input read from standard input,
+// one command a line: hold KEY, release KEY, press KEY, axis NAME VALUE, wait SECONDS.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    static readonly string[] levels = { "0", "1", "2", "Score" };
+
+    public static void Main()
+    {
+        Host.Reset();
+        LevelScene.MakePrefabs();
+        Host.RegisterScene("1", () => LevelScene.Level1(levels, 11f));
+        Host.LoadScene("1");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            try
+            {
+                switch (words[0])
+                {
+                    case "hold": Host.Hold(Key(words[1])); break;
+                    case "release": Host.Release(Key(words[1])); break;
+                    case "press": Host.Press(Key(words[1])); break;
+                    case "axis": Host.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+                    case "wait":
+                        float end = Time.time + float.Parse(words[1], CultureInfo.InvariantCulture);
+                        while (Time.time < end - 1e-4f) Host.Frame();
+                        Status();
+                        break;
+                    default: throw new FormatException();
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                Console.WriteLine($"cannot read \"{line}\": hold KEY, release KEY, press KEY, axis NAME VALUE or wait SECONDS");
+            }
+        }
+        Status();
+    }
+
+    static KeyCode Key(string name) => Enum.Parse<KeyCode>(name, true);
+
+    static void Status()
+    {
+        var score = GameObject.Find("GameManager").GetComponent<ScoreManager>();
+        var bars = GameObject.Find("GameManager").GetComponent<RessourceManager>().ressource;
+        GameObject player = GameObject.Find("Player Controller");
+        GameObject boss = GameObject.Find("Boss 1(Clone)");
+        GameObject panel = GameObject.Find("ScorePanel");
+        string shown = panel == null ? "none" : GameObject.Find("GameOverText") != null ? "Game Over" : "Level Cleared";
+        Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
+            "t={0:F2} score={1} x{2} bars={3} colour={4} player={5} enemies={6} boss={7} panel={8}",
+            Time.time, score.GetTotalScore(), score.multiplicator,
+            bars == null ? "-" : string.Join("/", Enumerable.Range(0, 3).Select(i => bars[OutskirtsColor.colors[i][0]])),
+            player == null ? "dead" : player.GetComponent<ColorManager>().actualIdColor.ToString(),
+            player == null ? "-" : player.transform.position.ToString(),
+            UnityEngine.Object.FindObjectsOfType<CircleMobEvent>().Length,
+            boss == null ? "none" : boss.GetComponent<LifeManager>().getCurrentLife().ToString(CultureInfo.InvariantCulture),
+            shown));
+    }
+}
