@@ -140,7 +140,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    if (a.transform.root == b.transform.root || !a.Overlaps(b.center, b.worldRadius)) continue;
+                    if (!(Receives(a) || Receives(b)) || a.transform.root == b.transform.root || !a.Overlaps(b.center, b.worldRadius)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     Send(a, b);
@@ -149,6 +149,8 @@ namespace UnityEngine
             touching.Clear();
             touching.UnionWith(now);
         }
+
+        static bool Receives(Collider2D c) => c.gameObject.components.Any(m => m is MonoBehaviour && Messages.Has(m, "OnCollisionEnter2D"));
 
         static void Send(Collider2D self, Collider2D other)
         {
