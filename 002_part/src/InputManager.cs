@@ -107,6 +107,9 @@ public class InputManager : MonoBehaviour
         configInput["Bomb"] = bombKey;
         configInput["Menu"] = menuKey;
         configInput["Shoot"] = shoot;
+        // The movement keys have no default: unbound (None) they never move the player.
+        foreach (string direction in new string[] { "Up", "Down", "Left", "Right" })
+            configInput[direction] = (KeyCode)PlayerPrefs.GetInt(direction + "Key", 0);
     }
 
     /////////////////////////////////
@@ -483,6 +486,10 @@ public class InputManager : MonoBehaviour
             if(Time.timeScale == 1)
             {
                 MovePlayerJoypad();
+                float keyX = (Input.GetKey(configInput["Right"]) ? 1 : 0) - (Input.GetKey(configInput["Left"]) ? 1 : 0);
+                float keyY = (Input.GetKey(configInput["Up"]) ? 1 : 0) - (Input.GetKey(configInput["Down"]) ? 1 : 0);
+                if (keyX != 0 || keyY != 0)
+                    MovePlayerKeyboard(speedKeyBoard * keyX * Time.deltaTime, speedKeyBoard * keyY * Time.deltaTime);
             }
             
             if (Input.GetKeyUp(configInput["Bomb"])

@@ -118,4 +118,24 @@ public class LevelPlayTests : SceneTest
         Assert.Null(Find("Gui"));
         Assert.Single(Shots());
     }
+    [Fact]
+    public void Bound_keys_move_the_player_polar_around_the_centre_or_straight()
+    {
+        PlayerPrefs.SetInt("RightKey", (int)KeyCode.D);
+        PlayerPrefs.SetInt("UpKey", (int)KeyCode.UpArrow);
+        PlayerPrefs.SetString("KeyboardInputType", "Polar");
+        Level();
+        Host.Hold(KeyCode.Mouse0);
+        Host.Hold(KeyCode.D);
+        Host.Run(1f);
+        Assert.Equal(3.5f, Pos.magnitude, 3);
+        Assert.True(Pos.x > 0.5f);
+        Host.Release(KeyCode.D);
+        PlayerPrefs.SetString("KeyboardInputType", "Rect");
+        Vector3 p = Pos;
+        Host.Hold(KeyCode.UpArrow);
+        Host.Run(0.5f);
+        Assert.Equal(p.x, Pos.x, 3);
+        Assert.Equal(p.y + 0.3f, Pos.y, 1);
+    }
 }
