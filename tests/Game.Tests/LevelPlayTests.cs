@@ -118,6 +118,7 @@ public class LevelPlayTests : SceneTest
         Assert.Null(Find("Gui"));
         Assert.Single(Shots());
     }
+
     [Fact]
     public void Bound_keys_move_the_player_polar_around_the_centre_or_straight()
     {
