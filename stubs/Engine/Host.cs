@@ -35,6 +35,7 @@ namespace UnityEngine
             SceneManager.active = new Scene("", -1);
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Random.InitState(0);
             AkSoundEngine.calls.Clear();
+            Screen.SetResolution(1920, 1080, true); QualitySettings.vSyncCount = 1;
         }
 
         /// <summary>An object outside the scene, to be copied by Instantiate; its children are made with it.</summary>
