@@ -208,7 +208,7 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>Set once the game asks to quit; the host ends the run.</summary>
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
         public static void Quit() => isQuitting = true;
     }
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
             scenes.Clear(); sceneOrder.Clear(); log.Clear();
             pendingScene = null; fixedTime = 0;
             SceneManager.active = new Scene("", -1);
-            Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Random.InitState(0);
+            Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Random.InitState(0); Application.isQuitting = false;
             AkSoundEngine.calls.Clear();
         }
 
