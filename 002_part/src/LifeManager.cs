@@ -76,8 +76,10 @@ public class LifeManager : MonoBehaviour {
             scoreManager.AddScore(scoreReward);
         if (GetComponent<BossName>() != null)
         {
-            // Banked after the reward above so the boss kill counts.
+            // Banked after the reward above so the boss kill counts; the level score then starts
+            // again from 0, so the total is not counted twice here or in the next level.
             scoreManager.SaveScore();
+            scoreManager.ResetScore();
             scoreManager.ShowScorePanel(false);
         }
         if (GetComponent<CreditManager>() != null)
