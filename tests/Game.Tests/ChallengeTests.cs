@@ -84,9 +84,9 @@ public class ChallengeTests : SceneTest
 
     [Theory]
     [InlineData(typeof(ChallengeCondition2), 300f)]
-    [InlineData(typeof(ChallengeCondition2), 10f)]
+    [InlineData(typeof(ChallengeCondition2), 50f)]
     [InlineData(typeof(ChallengeCondition4), 300f)]
-    [InlineData(typeof(ChallengeCondition4), 10f)]
+    [InlineData(typeof(ChallengeCondition4), 50f)]
     public void A_survival_challenge_hides_the_boss_then_passes_by_lasting_or_fails_by_dying(Type t, float life)
     {
         Load(t, 3, life: life);
@@ -94,11 +94,11 @@ public class ChallengeTests : SceneTest
         GameObject boss = Find(t == typeof(ChallengeCondition2) ? "Boss 1(Clone)" : "Boss 2(Clone)");
         Assert.False(boss.GetComponent<SpriteRenderer>().enabled);
         boss.GetComponent<LifeManager>().SetLifePercentage(50);
-        Host.Run(0.5f);
+        Host.Run(1.5f);
         Assert.Equal(100, boss.GetComponent<LifeManager>().getPercentLife());
-        Assert.Equal("Time:\n00:00:02", Text("Timer"));
+        Assert.Equal("Time:\n00:00:01", Text("Timer"));
         Assert.Null(Find("Player Bullet(Clone)"));
-        Host.Run(2.6f);
+        Host.Run(1.6f);
         Assert.Null(Text("Timer"));
         bool dead = life < 300;
         Assert.Equal(dead, Find("Player Controller") == null);

@@ -83,9 +83,9 @@ public class ScoreTests : SceneTest
     [Fact]
     public void A_total_that_beats_a_row_is_named_and_inserted_in_order_and_the_table_is_kept_for_the_next_run()
     {
-        LevelScene.enemy.GetComponent<moveFoward>().speed = 0;
-        LevelScene.enemy.GetComponent<LifeManager>().scoreReward = 1000000;
-        long total = Shoot(LevelScene.enemy).GetTotalScore();
+        LevelScene.boss.GetComponent<LifeManager>().maxLife = 10;
+        LevelScene.boss.GetComponent<LifeManager>().scoreReward = 1500000;
+        long total = Shoot(LevelScene.boss).GetTotalScore();
         Manager<LevelManager>().LoadLevel("Score");
         Assert.Equal("Score", Scenes.Next());
         Assert.Equal(ScoreManager.FormatScore(total), Text("Total"));
