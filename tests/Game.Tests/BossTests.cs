@@ -35,6 +35,22 @@ public class BossTests : SceneTest
         var mob = new[] { Prefab("Mob", 0.1f) };
         if (ai is Boss3AI a3) { a3.bullet = bullet; a3.Ennemies = mob; }
         if (ai is Boss6AI a6) { a6.bullet = bullet; a6.Ennemies = mob; }
+        if (ai is Boss2AI a2)
+        {
+            a2.bullet = bullet;
+            a2.ennemies = mob[0];
+            a2.spawnBack = new[] { Part("Back", b, 0, 6), Part("Back", b, -6), Part("Back", b, 6) };
+            a2.spawnBullet = new[] { Part("Gun", b, 0, 0.7f), Part("Gun", b, 0, -0.7f) };
+            var s = Part("Shield", b);
+            Add<CircleCollider2D>(s).radius = 0.3f;
+            Add<PulseGameObject>(s);
+            var sm = Add<ShieldManager>(s);
+            sm.shieldParents = new[] { Part("Ring", s), Part("Ring", s), Part("Ring", s) };
+            sm.shield = Host.MakePrefab("Shield Ring");
+            Add<LineRenderer>(sm.shield);
+            Add<DrawCircle>(sm.shield);
+            Add<ColorManager>(sm.shield);
+        }
         return b;
     }
     // The boss brought into a started level: no waves, no slow motion, an invulnerable player.
@@ -115,5 +131,80 @@ public class BossTests : SceneTest
             Assert.Equal(bullets, Volley());
             Assert.Equal(phase, boss.GetComponent<Boss1AI>().phase);
         }
+    }
+
+    [Fact]
+    public void Boss2_raises_a_shield_for_each_20_percent_lost_which_destroys_hitters_and_pulses_as_it_fades()
+    {
+        GameObject boss = Fight(Boss<Boss2AI>("Boss 2", LevelScene.enemyBullet));
+        var life = boss.GetComponent<LifeManager>();
+        var shield = boss.GetComponentInChildren<ShieldManager>();
+        GameObject hitter = Object.Instantiate(LevelScene.enemy);
+        hitter.transform.position = new Vector3(0, 0.7f, 0);
+        hitter.GetComponent<moveFoward>().speed = 0;
+        Host.Run(0.7f);
+        var rings = shield.GetComponentsInChildren<LineRenderer>(true);
+        Assert.Equal(0, boss.GetComponent<Boss2AI>().phase);
+        Assert.True(Count("Bullet(Clone)") > 6 && Count("Mob(Clone)") > 0);
+        Assert.Equal(6, rings.Length);
+        Assert.True(hitter != null && !shield.isOn && rings.All(r => !r.enabled));
+        life.SetLifePercentage(79);
+        Host.Run(0.1f);
+        Assert.Equal(1, boss.GetComponent<Boss2AI>().phase);
+        Assert.True(shield.isOn && rings.All(r => r.enabled));
+        Assert.True(hitter == null);
+        Assert.Equal(1, Count("Debris(Clone)"));
+        Host.Run(1.2f);
+        Assert.True(shield.GetComponent<PulseGameObject>().isOn);
+        Assert.True(rings[0].transform.localScale.x < 0.9f);
+        Host.Run(1f);
+        Assert.True(!shield.isOn && rings.All(r => !r.enabled) && rings[0].transform.localScale.x == 1);
+        life.SetLifePercentage(30);
+        Host.Run(0.1f);
+        Assert.Equal(3, boss.GetComponent<Boss2AI>().phase);
+    }
+
+    [Fact]
+    public void Boss3_and_Boss6_fire_rings_then_add_mobs_below_30_percent()
+    {
+        foreach (GameObject prefab in new[] { Boss<Boss3AI>("Boss 3", LevelScene.enemyBullet), Boss<Boss6AI>("Boss 6", LevelScene.enemyBullet) })
+        {
+            GameObject boss = Fight(prefab);
+            int Phase() => boss.GetComponent<Boss3AI>()?.phase ?? boss.GetComponent<Boss6AI>().phase;
+            Assert.Equal(80, Volley());
+            Assert.Equal(5, Volley());
+            Assert.Equal(0, Phase());
+            foreach (var (life, phase, mobs) in new[] { (74f, 1, 0), (29f, 2, 5), (100f, 2, 5) })
+            {
+                boss.GetComponent<LifeManager>().SetLifePercentage(life);
+                Host.Frame();
+                Assert.Equal(phase, Phase());
+                Assert.Equal(mobs, Count("Mob(Clone)"));
+            }
+        }
+    }
+
+    [Fact]
+    public void In_scene_0_Boss6_fires_one_white_bullet_that_bursts_at_its_distance()
+    {
+        GameObject burst = Prefab("Burst", 0.1f);
+        var explosion = Add<BulletExplosionAfterDistance>(burst);
+        explosion.bullet = LevelScene.enemyBullet;
+        explosion.nbPop = 5;
+        Fight(Boss<Boss6AI>("Boss 6", burst), "0");
+        Host.Frame();
+        GameObject shot = Find("Burst(Clone)");
+        Assert.Equal(3, shot.GetComponent<ColorManager>().actualIdColor);
+        Host.Run(0.9f);
+        Assert.NotNull(shot);
+        Assert.Equal(0, Count("Bullet(Clone)"));
+        Host.Run(0.2f);
+        Assert.True(shot == null);
+        var bullets = Object.FindObjectsOfType<moveFoward>().Where(m => m.name == "Bullet(Clone)").ToList();
+        Assert.Equal(new[] { 36, 108, 180, 252, 324 }, bullets.Select(b => (int)System.Math.Round(b.transform.eulerAngles.z)).OrderBy(a => a));
+        Assert.All(bullets, b => Assert.Equal(3, b.GetComponent<ColorManager>().actualIdColor));
+        Assert.All(bullets, b => Assert.InRange(b.transform.position.magnitude, 2.4f, 2.8f));
+        Host.Run(1f);
+        Assert.Equal(0, Count("Burst(Clone)"));
     }
 }
