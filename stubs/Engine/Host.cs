@@ -136,15 +136,11 @@ namespace UnityEngine
             var colliders = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .OfType<CircleCollider2D>().Where(c => c.enabled && !c.destroyed).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            // Each collider's root, centre and radius are read once per frame.
-            Transform[] root = colliders.Select(c => c.transform.root).ToArray();
-            Vector2[] center = colliders.Select(c => c.center).ToArray();
-            float[] radius = colliders.Select(c => c.worldRadius).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    if ((object)root[i] == root[j] || (center[i] - center[j]).magnitude > radius[i] + radius[j]) continue;
+                    if (a.transform.root == b.transform.root || !a.Overlaps(b.center, b.worldRadius)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     Send(a, b);
