@@ -14,6 +14,13 @@ public static class Program
         Host.Reset();
         LevelScene.MakePrefabs();
         Host.RegisterScene("1", () => LevelScene.Level1(levels, 11f));
+        // The run ends where the level hands on to a scene this example does not build.
+        foreach (string other in new[] { "0", "2", "Score" })
+            Host.RegisterScene(other, () =>
+            {
+                Console.WriteLine($"t={Time.time:F2} the level is over: the game now loads scene \"{other}\", which this example does not build");
+                Environment.Exit(0);
+            });
         Host.LoadScene("1");
         string line;
         while ((line = Console.ReadLine()) != null)
