@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+    public enum TextureFormat { ARGB32 = 5 }
     public enum CursorMode { Auto, ForceSoftware }
     public enum CursorLockMode { None, Locked, Confined }
 
@@ -68,9 +68,8 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
-        public float pixelsPerUnit { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+            new Sprite { texture = texture, rect = rect };
     }
 
     public class Renderer : Component

@@ -10,10 +10,6 @@ namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    /// <summary>Marks a private field that Instantiate copies, as the engine's serializer does.</summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public class Object
     {
         [NonSerialized] internal bool destroyed;
@@ -54,7 +50,6 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -250,7 +245,6 @@ namespace UnityEngine
             }
         }
         public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -314,22 +308,21 @@ namespace UnityEngine
         }
 
         static bool Serialized(FieldInfo f, bool engine) =>
-            !f.IsNotSerialized && !f.IsInitOnly && (engine || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+            !f.IsNotSerialized && !f.IsInitOnly && (engine || f.IsPublic);
 
-        /// <summary>As the serializer leaves them, a game component's arrays, lists and strings are empty, never null.</summary>
+        /// <summary>As the serializer leaves them, a game component's public arrays and strings are empty, never null.</summary>
         internal static void InitSerialized(Component c)
         {
-            for (Type t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f, false) && f.GetValue(c) == null)
-                    {
-                        if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                        else if (f.FieldType == typeof(string)) f.SetValue(c, "");
-                        else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                    }
+            if (c.GetType().Assembly == typeof(Object).Assembly) return;
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (Serialized(f, false) && f.GetValue(c) == null)
+                {
+                    if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                }
         }
 
-        // The engine's own types copy all their state; the game's copy public and [SerializeField] fields.
+        // The engine's own types copy all their state; the game's copy their public fields.
         static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
         {
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)

@@ -84,14 +84,8 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1;
         float current;
-        public float value
-        {
-            get => current;
-            set { value = Mathf.Clamp(value, minValue, maxValue); if (current == value) return; current = value; onValueChanged.Invoke(value); }
-        }
+        public float value { get => current; set { if (current == value) return; current = value; onValueChanged.Invoke(value); } }
     }
 
     public class Dropdown : Selectable
@@ -106,7 +100,6 @@ namespace UnityEngine.UI
         public List<OptionData> options { get; set; } = new List<OptionData>();
         int current;
         public int value { get => current; set { if (current == value) return; current = value; onValueChanged.Invoke(value); } }
-        public void ClearOptions() => options.Clear();
         public void AddOptions(List<string> texts) => options.AddRange(texts.Select(t => new OptionData(t)));
     }
 
