@@ -18,7 +18,6 @@ namespace UnityEngine
         readonly Task task;
         /// <summary>Null on a 2xx answer, else why it failed.</summary>
         public string error { get; private set; }
-        public string text { get; private set; } = "";
         public bool isDone => task.IsCompleted;
 
         public WWW(string url, WWWForm form)
@@ -31,7 +30,6 @@ namespace UnityEngine
             try
             {
                 using HttpResponseMessage answer = await client.PostAsync(url, content);
-                text = await answer.Content.ReadAsStringAsync();
                 if (!answer.IsSuccessStatusCode) error = (int)answer.StatusCode + " " + answer.ReasonPhrase;
             }
             catch (System.Exception e)
