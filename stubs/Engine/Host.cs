@@ -39,11 +39,7 @@ namespace UnityEngine
         }
 
         /// <summary>An object outside the scene, to be copied by Instantiate; its children are made with it.</summary>
-        public static GameObject MakePrefab(string name)
-        {
-            var go = new GameObject(name) { prefab = true };
-            return go;
-        }
+        public static GameObject MakePrefab(string name) => new GameObject(name) { prefab = true };
 
         /// <summary>A blank white square sprite: the placeholder for missing art.</summary>
         public static Sprite BlankSprite(int size = 64)

@@ -24,6 +24,15 @@ public abstract class SceneTest
         Host.Run(1.5f);
     }
 
+    /// <summary>Level "1" started with no waves and no enemies left.</summary>
+    protected static void QuietLevel()
+    {
+        StartLevel();
+        Object.Destroy(Find("Ennemy Generator"));
+        foreach (var e in Object.FindObjectsOfType<CircleMobEvent>()) Object.Destroy(e.gameObject);
+        Host.Frame();
+    }
+
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static T Manager<T>() => GameObject.Find("GameManager").GetComponent<T>();
 }

@@ -7,14 +7,6 @@ public class HitTests : SceneTest
     static GameObject Player => Find("Player Controller");
     static CircleMobEvent[] Mobs => Object.FindObjectsOfType<CircleMobEvent>();
 
-    static void Level()
-    {
-        StartLevel();
-        Object.Destroy(Find("Ennemy Generator"));
-        foreach (var e in Mobs) Object.Destroy(e.gameObject);
-        Host.Frame();
-    }
-
     static ColorManager[] Wave() => Object.FindObjectsOfType<ColorManager>().Where(c => c.name == "Bullet(Clone)").ToArray();
 
     static GameObject Spawn(GameObject prefab, int colour, float y)
@@ -29,7 +21,7 @@ public class HitTests : SceneTest
     [Fact]
     public void A_wave_is_picked_by_percent_weights()
     {
-        Level();
+        QuietLevel();
         var gen = new GameObject("Gen").AddComponent<InfinityEnnemyGenerator>();
         gen.transform.position = new Vector3(0, -6, 0);
         gen.timeBetweenSpawn = 0.6f;
@@ -47,7 +39,7 @@ public class HitTests : SceneTest
     [Fact]
     public void Shots_kill_their_colour_or_white_and_the_kill_flies_apart()
     {
-        Level();
+        QuietLevel();
         var mob = Spawn(LevelScene.enemy, 1, -2f);
         var white = Spawn(LevelScene.enemy, 3, -0.9f);
         Host.Hold(KeyCode.Mouse0);
@@ -68,7 +60,7 @@ public class HitTests : SceneTest
     [Fact]
     public void Enemy_fire_of_the_player_colour_fills_its_bar_other_colours_hurt_down_to_Game_Over()
     {
-        Level();
+        QuietLevel();
         var life = Player.GetComponent<LifeManager>();
         float y = Player.transform.position.y;
         var bars = Manager<RessourceManager>().ressource;

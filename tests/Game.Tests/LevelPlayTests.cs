@@ -9,18 +9,10 @@ public class LevelPlayTests : SceneTest
     static ColorManager[] Shots(int c = -1) => Object.FindObjectsOfType<ColorManager>().Where(m => m.name == "Player Bullet(Clone)" && (c < 0 || m.actualIdColor == c)).ToArray();
     static Color Line(string n) => Find(n).GetComponent<LineRenderer>().startColor;
 
-    static void Level()
-    {
-        StartLevel();
-        Object.Destroy(Find("Ennemy Generator"));
-        foreach (var e in Object.FindObjectsOfType<CircleMobEvent>()) Object.Destroy(e.gameObject);
-        Host.Frame();
-    }
-
     [Fact]
     public void Level_play_moves_in_the_ring_turns_colour_fires_and_pauses()
     {
-        Level();
+        QuietLevel();
         Host.Hold(KeyCode.Mouse0);
         Host.Run(0.1f);
         Assert.Equal(1, Time.timeScale);
@@ -57,7 +49,7 @@ public class LevelPlayTests : SceneTest
     [Fact]
     public void The_ring_bounds_the_mouse_and_the_joypad_which_stops_in_slow_motion()
     {
-        Level();
+        QuietLevel();
         Host.Hold(KeyCode.Mouse0);
         Host.Frame();
         Host.SetAxis("Mouse Y", 0.5f);
@@ -80,7 +72,7 @@ public class LevelPlayTests : SceneTest
     [Fact]
     public void The_slow_motion_wheel_picks_the_colour_by_the_pointer_sector()
     {
-        Level();
+        QuietLevel();
         Assert.Equal(0.1f, Time.timeScale);
         Assert.NotNull(Find("Gui"));
         Vector3 p = Pos;
@@ -98,7 +90,7 @@ public class LevelPlayTests : SceneTest
     [Fact]
     public void Down_mode_fires_while_held_and_Release_mode_on_release()
     {
-        Level();
+        QuietLevel();
         Host.Run(0.05f);
         Assert.Empty(Shots());
         Host.Hold(KeyCode.Mouse0);
@@ -125,7 +117,7 @@ public class LevelPlayTests : SceneTest
         PlayerPrefs.SetInt("RightKey", (int)KeyCode.D);
         PlayerPrefs.SetInt("UpKey", (int)KeyCode.UpArrow);
         PlayerPrefs.SetString("KeyboardInputType", "Polar");
-        Level();
+        QuietLevel();
         Host.Hold(KeyCode.Mouse0);
         Host.Hold(KeyCode.D);
         Host.Run(1f);

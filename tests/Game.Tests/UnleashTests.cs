@@ -7,14 +7,6 @@ public class UnleashTests : SceneTest
     static RessourceManager Bars => Manager<RessourceManager>();
     static BombImpact[] Bombs => Object.FindObjectsOfType<BombImpact>();
 
-    static void Level()
-    {
-        StartLevel();
-        Object.Destroy(Find("Ennemy Generator"));
-        foreach (var e in Object.FindObjectsOfType<CircleMobEvent>()) Object.Destroy(e.gameObject);
-        Host.Frame();
-    }
-
     static void Unleash()
     {
         Host.Press(KeyCode.Space);
@@ -25,7 +17,7 @@ public class UnleashTests : SceneTest
     [Fact]
     public void Unleash_sizes_bombs_by_the_bars_shakes_and_glitches_the_camera_and_empties_the_bars()
     {
-        Level();
+        QuietLevel();
         var cam = Camera.main;
         var glitch = cam.GetComponent<Kino.AnalogGlitch>();
         Vector3 rest = new Vector3(0, 0, -10);
@@ -56,7 +48,7 @@ public class UnleashTests : SceneTest
     [Fact]
     public void A_bomb_hits_each_target_of_its_colour_or_white_once()
     {
-        Level();
+        QuietLevel();
         Vector3 p = Find("Player Controller").transform.position;
         var lives = new[] { 0, 1, 3 }.Select((c, i) =>
         {
