@@ -19,6 +19,7 @@ public class BombManager : MonoBehaviour {
     public void BombLaunch()
     {
         int j = 0;
+        shake = 0;
         // Steps of PI/4.5 (40°) give nine angles, 0° to 320°, and j cycles through colors 0, 1, 2
         // three times. Rounding keeps float drift from adding a tenth pass near 2π.
         for (float i = 0; System.Math.Round(i, 5) < System.Math.Round(Mathf.PI * 2, 5); i += Mathf.PI / 4.5f)
@@ -42,7 +43,7 @@ public class BombManager : MonoBehaviour {
                 bombero.transform.position = position;
                 // Damage is a third of that color's resource.
                 bombero.GetComponent<BombImpact>().damage = rm.ressource[OutskirtsColor.colors[j % 3][0]]/3;
-                // The shake candidate is endScale / stepScale × 0.2; only the largest is kept.
+                // The shake candidate is endScale / stepScale × 0.2; only this launch's largest is kept.
                 actual = (bombero.GetComponent<DrawCircle>().endScale / bombero.GetComponent<DrawCircle>().stepScale) * 2e-1f;
                 if (actual > shake)
                 {

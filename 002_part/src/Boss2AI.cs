@@ -176,7 +176,7 @@ public class Boss2AI : MonoBehaviour
                 {
                     foreach (GameObject pouet in spawnZone)
                     {
-                        Spawn(pouet, ennemies, -tmpPopBullet, spawnList[0]);
+                        Spawn(pouet, ennemies, -tmpPopEnnemies, spawnList[0]);
                     }
                     tmpPopEnnemies += 1.75f;
                 }
@@ -188,10 +188,10 @@ public class Boss2AI : MonoBehaviour
                         int id = 0;
 
                         while (true) {
-                            // Random.Range with ints excludes the maximum, so ids 0 to 10 are
+                            // Random.Range with ints excludes the maximum, so ids 0 to 11 are
                             // drawn. The loop redraws until it has four distinct ids, which always
-                            // ends since 11 are available.
-                            id = Random.Range(0, 11);
+                            // ends since 12 are available.
+                            id = Random.Range(0, 12);
                             bool isUsed = false;
                             foreach (int a in used) {
                                 if (id == a)

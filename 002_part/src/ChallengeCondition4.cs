@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Survival challenge against a hidden Boss2AI. Unlike ChallengeCondition2, nothing is refreshed
-/// once the panel is showing.
+/// Survival challenge against a hidden Boss2AI. As in ChallengeCondition2, the panel shows the
+/// time survived.
 /// </summary>
 public class ChallengeCondition4 : MonoBehaviour {
 
@@ -48,6 +48,7 @@ public class ChallengeCondition4 : MonoBehaviour {
     {
         if (ScorePanel.activeSelf)
         {
+            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(tmpTime);
             Timer.SetActive(false);
             return;
         }

@@ -436,9 +436,9 @@ public class InputManager : MonoBehaviour
 		if (MessageTarget == null)
 		{
             // No player left: restore normal speed once so end screens are not slowed.
-            if (!isGameStarted)
+            if (isGameStarted)
             {
-                isGameStarted = true;
+                isGameStarted = false;
                 Time.timeScale = 1;
             }
             return;

@@ -450,6 +450,8 @@ public class LeaderboardManager : MonoBehaviour
             // Add listeners
             GameObject go = GameObject.Find("Button");
             go.GetComponent<Button>().onClick.AddListener(() => NewScore());
+            go = GameObject.Find("Input");
+            go.GetComponent<InputField>().onEndEdit.AddListener((string s) => NewScore(s));
             long totalScore = GameObject.Find("GameManager").GetComponent<ScoreManager>().GetTotalScore();     // get the current total score
             int scoreIndex = CheckHightscore(totalScore);    // check if is a new Hightscore
             if (scoreIndex == scores.Length)       //disactivate naming panel if not

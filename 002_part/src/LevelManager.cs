@@ -27,7 +27,7 @@ public class LevelManager : MonoBehaviour {
 		// Any scene not named in this chain counts as a gameplay level and gets level music.
 		if (SceneManager.GetActiveScene ().name != "Splash") {
 			if (SceneManager.GetActiveScene ().name != "Menu") {
-				if (SceneManager.GetActiveScene ().name != "MenuSecret") {
+				if (SceneManager.GetActiveScene ().name != "SecretMenu") {
 					if (SceneManager.GetActiveScene ().name != "0") {
 						if (SceneManager.GetActiveScene ().name != "Score") {
 							if (SceneManager.GetActiveScene ().name != "Credit") {
@@ -64,6 +64,7 @@ public class LevelManager : MonoBehaviour {
 			GameObject menuButton;
 			// Add listeners
             menuButton = GameObject.Find("Challenge Button");
+            menuButton.GetComponent<Button>().onClick.AddListener(() => LoadLevel("Challenge"));
 			menuButton = GameObject.Find("Credit Button");
             menuButton.GetComponent<Button>().onClick.AddListener(() => LoadLevel("Credit"));
             menuButton = GameObject.Find("Classic Button");

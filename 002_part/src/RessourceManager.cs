@@ -43,11 +43,11 @@ public class RessourceManager : MonoBehaviour {
 			return ;
 		Color currentColor = OutskirtsColor.colors[colorId][0];
 		// The full-bar cue fires only on the add that reaches the cap from below. The test runs
-		// before the value changes.
+		// before the value changes, so the bar being filled counts as full.
 		if (ressource [currentColor] != maxResource && ressource [currentColor] + res >= maxResource) {
-			if (ressource[OutskirtsColor.colors[0][0]] >= maxResource  &&
-			    ressource[OutskirtsColor.colors[1][0]] >= maxResource &&
-			    ressource[OutskirtsColor.colors[2][0]] >= maxResource) {
+			if ((currentColor == OutskirtsColor.colors[0][0] || ressource[OutskirtsColor.colors[0][0]] >= maxResource)  &&
+			    (currentColor == OutskirtsColor.colors[1][0] || ressource[OutskirtsColor.colors[1][0]] >= maxResource) &&
+			    (currentColor == OutskirtsColor.colors[2][0] || ressource[OutskirtsColor.colors[2][0]] >= maxResource)) {
 				AkSoundEngine.PostEvent ("Full_All_Bars", gameObject);
 			}
 			else if (currentColor == OutskirtsColor.colors[0][0]) {

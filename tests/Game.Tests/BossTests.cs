@@ -154,6 +154,7 @@ public class BossTests : SceneTest
         Assert.True(shield.isOn && rings.All(r => r.enabled));
         Assert.True(hitter == null);
         Assert.Equal(1, Count("Debris(Clone)"));
+        Assert.Equal(12, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Mob(Clone)" && t.position.magnitude is > 0.5f and < 1f));
         Host.Run(1.2f);
         Assert.True(shield.GetComponent<PulseGameObject>().isOn);
         Assert.True(rings[0].transform.localScale.x < 0.9f);

@@ -104,7 +104,7 @@ public class ChallengeTests : SceneTest
         Assert.Equal(dead, Find("Player Controller") == null);
         Assert.Equal(!dead, Find("LevelClearedText") != null);
         Assert.Equal(dead, Find("GameOverText") != null);
-        if (dead) return;
+        if (dead) { Assert.Matches("^00:00:0[0-3]$", Text("TotalScore")); return; }
         Assert.Equal("00:00:03", Text("TotalScore"));
         AssertFrozen();
     }

@@ -50,7 +50,7 @@ public class HitTests : SceneTest
         Host.Run(0.3f);
         Assert.True(mob == null);
         var pieces = Object.FindObjectsOfType<ExploseBody>().Last().GetComponentsInChildren<ColorManager>();
-        Assert.NotEmpty(pieces);
+        Assert.Equal(16, pieces.Length);
         Assert.All(pieces, p => Assert.Equal(1, p.actualIdColor));
         float d = pieces[0].transform.localPosition.magnitude;
         Host.Frame();
@@ -78,6 +78,8 @@ public class HitTests : SceneTest
         Assert.Null(Find("ScorePanel"));
         for (int i = 0; i < 29; i++) { Spawn(LevelScene.enemyBullet, 2, y); Host.Frame(); }
         Assert.Null(Find("Player Controller"));
+        Host.Frame();
+        Assert.Equal(1, Time.timeScale);
         Assert.NotNull(Find("ScorePanel"));
         Assert.NotNull(Find("GameOverText"));
         Assert.Null(Find("LevelClearedText"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -84,6 +85,7 @@ public class SceneFlowTests : SceneTest
         Assert.Equal("Tuto", Scenes.Active);
         Assert.Equal("Tuto", Via("Menu", "Classic Button"));
         Assert.Equal("Credit", Via("Menu", "Credit Button"));
+        Assert.Equal("Challenge", Via("Menu", "Challenge Button"));
         Assert.False(Application.isQuitting);
         Assert.Equal("Menu", Via("Menu", "Exit Button"));
         Assert.True(Application.isQuitting);
@@ -102,7 +104,12 @@ public class SceneFlowTests : SceneTest
     [InlineData("Challenge", "Return Button", "Menu")]
     [InlineData("Score", "Menu Button", "Menu")]
     [InlineData("Score", "Restart Button", "1")]
-    public void Menu_scene_buttons_lead_to_their_scene(string scene, string button, string to) => Assert.Equal(to, Via(scene, button));
+    public void Menu_scene_buttons_lead_to_their_scene(string scene, string button, string to)
+    {
+        Assert.Equal(to, Via(scene, button));
+        if (scene != "Challenge")
+            Assert.Equal("PostEvent Play_Music_Menu", AkSoundEngine.calls.First(c => c.StartsWith("PostEvent Play_Music")));
+    }
 
     [Fact]
     public void A_reload_keeps_the_score_while_the_managers_reset_and_a_reset_load_restarts_it()

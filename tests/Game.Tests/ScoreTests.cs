@@ -96,7 +96,7 @@ public class ScoreTests : SceneTest
         table.Insert(row, "Ann " + ScoreManager.FormatScore(total));
         table.RemoveAt(10);
         Find("Input").GetComponent<InputField>().text = "Ann";
-        Scenes.Click("Button");
+        Find("Input").GetComponent<InputField>().onEndEdit.Invoke("Ann");
         Host.Frame();
         Assert.Null(Find("NameInputPanel"));
         Assert.Equal(table, Rows());

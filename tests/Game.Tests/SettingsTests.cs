@@ -14,7 +14,7 @@ public class SettingsTests : SceneTest
             LevelScene.GameManager(Levels);
             new GameObject("EventSystem").AddComponent<EventSystem>();
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().gameObject.AddComponent<Kino.AnalogGlitch>();
-            foreach (string b in new[] { "Credit", "Classic", "Play", "Exit" }) new GameObject(b + " Button").AddComponent<Button>();
+            foreach (string b in new[] { "Challenge", "Credit", "Classic", "Play", "Exit" }) new GameObject(b + " Button").AddComponent<Button>();
             build();
         });
         Host.LoadScene("Menu");

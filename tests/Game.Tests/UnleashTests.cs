@@ -28,6 +28,7 @@ public class UnleashTests : SceneTest
         Bars.Add(0, 100);
         Bars.Add(1, 50);
         Unleash();
+        float shake = Manager<CameraManager>().shake;
         var bombs = Bombs;
         Assert.Equal(6, bombs.Length);
         foreach (var (c, scale, dmg) in new[] { (0, 4f, 33f), (1, 2.75f, 16f) })
@@ -43,6 +44,14 @@ public class UnleashTests : SceneTest
         Assert.Empty(Bombs);
         Assert.Equal(rest, cam.transform.position);
         Assert.Equal(0, glitch.scanLineJitter + glitch.colorDrift);
+        Bars.Add(1, 5);
+        Unleash();
+        Assert.Equal(shake * 1.625f / 4f, Manager<CameraManager>().shake, 4);
+        Bars.Add(0, 100);
+        Bars.Add(1, 100);
+        Bars.Add(2, 95);
+        Bars.Add(2, 5);
+        Assert.Equal("PostEvent Full_All_Bars", AkSoundEngine.calls.Last());
     }
 
     [Fact]
