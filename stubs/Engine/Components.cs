@@ -142,7 +142,9 @@ namespace UnityEngine
         public float radius = 0.5f;
         internal Vector2 center => transform.position;
         internal float worldRadius => radius * Math.Abs(transform.lossyScale.x);
-        internal bool Overlaps(Vector2 point, float r) => (center - point).magnitude <= worldRadius + r;
+        internal bool Overlaps(Vector2 point, float r) => Overlaps(center, worldRadius, point, r);
+        /// <summary>The same test from a centre and world radius worked out beforehand.</summary>
+        internal static bool Overlaps(Vector2 center, float worldRadius, Vector2 point, float r) => (center - point).magnitude <= worldRadius + r;
     }
 
     public class PolygonCollider2D : Collider2D

@@ -132,12 +132,25 @@ namespace UnityEngine
         {
             var colliders = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .OfType<CircleCollider2D>().Where(c => c.enabled && !c.destroyed).ToList();
+            // What depends on one collider is worked out once per frame, not once per pair.
+            int n = colliders.Count;
+            var receives = new bool[n];
+            var roots = new Transform[n];
+            var centers = new Vector2[n];
+            var radii = new float[n];
+            for (int i = 0; i < n; i++)
+            {
+                receives[i] = Receives(colliders[i]);
+                roots[i] = colliders[i].transform.root;
+                centers[i] = colliders[i].center;
+                radii[i] = colliders[i].worldRadius;
+            }
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    if (!(Receives(a) || Receives(b)) || a.transform.root == b.transform.root || !a.Overlaps(b.center, b.worldRadius)) continue;
+                    if (!(receives[i] || receives[j]) || roots[i] == roots[j] || !CircleCollider2D.Overlaps(centers[i], radii[i], centers[j], radii[j])) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     Send(a, b);
