@@ -34,7 +34,11 @@ public static class Program
                     case "hold": Host.Hold(Key(words[1])); break;
                     case "release": Host.Release(Key(words[1])); break;
                     case "press": Host.Press(Key(words[1])); break;
-                    case "axis": Host.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+                    case "axis":
+                        // The value is the last word; the name, which may hold spaces ("Mouse X"), is all between.
+                        if (words.Length < 3) throw new FormatException();
+                        Host.SetAxis(string.Join(" ", words, 1, words.Length - 2), float.Parse(words[^1], CultureInfo.InvariantCulture));
+                        break;
                     case "wait":
                         float end = Time.time + float.Parse(words[1], CultureInfo.InvariantCulture);
                         while (Time.time < end - 1e-4f) Host.Frame();
