@@ -40,8 +40,9 @@ public static class Program
                         Host.SetAxis(string.Join(" ", words, 1, words.Length - 2), float.Parse(words[^1], CultureInfo.InvariantCulture));
                         break;
                     case "wait":
-                        float end = Time.time + float.Parse(words[1], CultureInfo.InvariantCulture);
-                        while (Time.time < end - 1e-4f) Host.Frame();
+                        // A frame in which time stands still (the pause menu) counts as frameStep.
+                        float end = Time.time + float.Parse(words[1], CultureInfo.InvariantCulture), still = 0;
+                        while (Time.time + still < end - 1e-4f) { Host.Frame(); if (Time.deltaTime == 0) still += Host.frameStep; }
                         Status();
                         break;
                     default: throw new FormatException();
@@ -64,15 +65,17 @@ public static class Program
         GameObject player = GameObject.Find("Player Controller");
         GameObject boss = GameObject.Find("Boss 1(Clone)");
         GameObject panel = GameObject.Find("ScorePanel");
+        GameObject menu = GameObject.Find("GameManager").GetComponent<InputManager>().escMenu;
         string shown = panel == null ? "none" : GameObject.Find("GameOverText") != null ? "Game Over" : "Level Cleared";
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
-            "t={0:F2} score={1} x{2} bars={3} colour={4} player={5} enemies={6} boss={7} panel={8}",
+            "t={0:F2} score={1} x{2} bars={3} colour={4} player={5} enemies={6} boss={7} panel={8} pause={9}",
             Time.time, score.GetTotalScore(), score.multiplicator,
             bars == null ? "-" : string.Join("/", Enumerable.Range(0, 3).Select(i => bars[OutskirtsColor.colors[i][0]])),
             player == null ? "dead" : player.GetComponent<ColorManager>().actualIdColor.ToString(),
             player == null ? "-" : player.transform.position.ToString(),
             UnityEngine.Object.FindObjectsOfType<CircleMobEvent>().Length,
             boss == null ? "none" : boss.GetComponent<LifeManager>().getCurrentLife().ToString(CultureInfo.InvariantCulture),
-            shown));
+            shown,
+            menu != null && menu.activeSelf ? "open" : "closed"));
     }
 }
