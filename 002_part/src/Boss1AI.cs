@@ -81,7 +81,8 @@ public class Boss1AI : MonoBehaviour
                 spawnZone = null;
                 Destroy(spawnParent);
 
-                foreach (var item in spawnZoneBis)
+                // Phase 0 has no second ring.
+                foreach (var item in spawnZoneBis ?? new GameObject[0])
                 {
                     Destroy(item);
                 }
@@ -229,6 +230,7 @@ public class Boss1AI : MonoBehaviour
                 spawnZone = new GameObject[12];
 
                 GameObject sad = new GameObject();
+                spawnParent = sad;
 
                 // Builds four clusters 90 degrees apart, each with three points 12 degrees apart
                 // (PI/15). Index i*3+j keeps each cluster contiguous.

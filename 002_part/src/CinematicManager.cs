@@ -87,7 +87,9 @@ public class CinematicManager : MonoBehaviour {
         if(timeAnimation == 0)
         {
             LI.Init(0, 1, 1);
-            tmpSecondPlayer = Instantiate(SecondPlayer);
+            // A first frame with no time passed comes back here; the same second player is kept.
+            if (tmpSecondPlayer == null)
+                tmpSecondPlayer = Instantiate(SecondPlayer);
             GameObject.Find("Player").transform.position = new Vector3(-10, -5.7f, 0);
             tmpSecondPlayer.transform.position = new Vector3(-12, -5.7f, 0);
         }

@@ -23,6 +23,7 @@ public class DamageBoss : MonoBehaviour {
             {
                 GameObject.Find("Boss 1").SendMessage("ApplyDamage", data);
             }
+            tmp = 1.0f;
         }
         tmp -= Time.deltaTime;
 	}

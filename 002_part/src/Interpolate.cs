@@ -34,9 +34,10 @@ public abstract class Interpolate
 	public void Update () 
 	{
 	    currentTmp += Time.deltaTime;
-	    // Time is not clamped, so Get can go past max after the end.
+	    // Time is clamped at endTime, so Get ends at max.
 	    if (currentTmp > endTime)
 	    {
+	        currentTmp = endTime;
 	        isRunning = false;
 	    }
 	}

@@ -194,15 +194,16 @@ public class LeaderboardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Also called when the input loses focus, so it can run more than once; each call inserts the
-    /// score again and sets mustBeUpdate to refresh the panels.
+    /// Also called when the input loses focus, so it can run more than once; a call after the panel
+    /// is hidden does nothing, so the score is inserted once.
     /// </summary>
     public void NewScore(string s="")
     {
+        if (GameObject.Find("NameInputPanel") == null)
+            return;
         namePlayer = GameObject.Find("Input").GetComponent<InputField>().text;
         mustBeUpdate = true;
-        // Find cannot locate an inactive object, so a second call after this line hides the panel
-        // would fail.
+        // Find cannot locate an inactive object, which is how a later call sees the name entered.
         GameObject.Find("NameInputPanel").SetActive(false);
         UpdateScore();
     }

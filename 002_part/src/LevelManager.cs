@@ -136,7 +136,8 @@ public class LevelManager : MonoBehaviour {
                 }
 
                 // on cherche ou on est dans
-                currentLevel = i;
+                if (i < levelArray.Length)
+                    currentLevel = i;
                 SceneManager.LoadScene(changeLevelId);
             }
             timeBeforeChangeLevel -= Time.deltaTime;

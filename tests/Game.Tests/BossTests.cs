@@ -131,6 +131,11 @@ public class BossTests : SceneTest
             Assert.Equal(bullets, Volley());
             Assert.Equal(phase, boss.GetComponent<Boss1AI>().phase);
         }
+        Object.Destroy(boss);
+        boss = Object.Instantiate(LevelScene.boss);
+        Host.Frame();
+        boss.GetComponent<LifeManager>().SetLifePercentage(40);
+        Assert.Equal(12, Volley());
     }
 
     [Fact]

@@ -157,7 +157,7 @@ public class HelperTests : SceneTest
         Assert.All(curves, c => Assert.True(c.IsRunning()));
         Run(31);
         Assert.All(curves, c => Assert.False(c.IsRunning()));
-        Assert.True(curves[0].Get() > 20);
+        Assert.Equal(20f, curves[0].Get());
     }
 
     [Fact]

@@ -55,6 +55,12 @@ public class HitTests : SceneTest
         float d = pieces[0].transform.localPosition.magnitude;
         Host.Frame();
         Assert.True(pieces[0].transform.localPosition.magnitude > d);
+        var wide = new Texture2D(48, 24);
+        wide.SetPixels(Enumerable.Repeat(Color.white, 48 * 24).ToArray());
+        var split = Object.Instantiate(LevelScene.debris).GetComponent<SplitSpriteInTriangle>();
+        split.sprite = Sprite.Create(wide, new Rect(0, 0, 48, 24), new Vector2(0.5f, 0.5f), 100);
+        split.Generate(1);
+        Assert.Equal(8, split.GetComponentsInChildren<ColorManager>().Length);
     }
 
     [Fact]

@@ -145,6 +145,10 @@ public class SceneFlowTests : SceneTest
         Scenes.Add<ChangeLevelButton>("Change").ChangeLevelReset("2");
         Assert.Equal("2", Scenes.Next());
         Assert.Equal(0, sm.GetTotalScore());
+        Manager<LevelManager>().LoadMenuStart();
+        Assert.Equal("Menu", Scenes.Next());
+        Manager<LevelManager>().LoadNextLevel();
+        Assert.Equal("1", Scenes.Next());
     }
 
     [Fact]

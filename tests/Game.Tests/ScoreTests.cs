@@ -95,8 +95,10 @@ public class ScoreTests : SceneTest
         Assert.InRange(row, 1, 8);
         table.Insert(row, "Ann " + ScoreManager.FormatScore(total));
         table.RemoveAt(10);
+        var button = Find("Button").GetComponent<Button>();
         Find("Input").GetComponent<InputField>().text = "Ann";
         Find("Input").GetComponent<InputField>().onEndEdit.Invoke("Ann");
+        button.onClick.Invoke();
         Host.Frame();
         Assert.Null(Find("NameInputPanel"));
         Assert.Equal(table, Rows());
