@@ -26,7 +26,7 @@ public class FadeToBlack : MonoBehaviour {
         {
             li.Update();
             Color color = GetComponent<Image>().color;
-            // Get runs past the end value on the last step, so the end is set exactly.
+            // Once the fade has ended, the end value is set exactly.
             color.a = li.IsRunning() ? li.Get() : endAlpha;
             GetComponent<Image>().color = color;
             mustFade = li.IsRunning();
