@@ -19,12 +19,12 @@ public class Boss2AI : MonoBehaviour
     public GameObject ennemies;
     public GameObject bullet;
 
-    private float tmpPhase = 10f;
+    private float phaseTime = 10f;
     private int colorId = 0;
-    private int colorId2 = 0;
+    private int ennemyColorId = 0;
 
-    private float tmpPopEnnemies = 0f;
-    private float tmpPopBullet = 0f;
+    private float timeBeforePopEnnemies = 0f;
+    private float timeBeforePopBullet = 0f;
 
     private int bulletType;
     private BulletManager bm;
@@ -75,13 +75,13 @@ public class Boss2AI : MonoBehaviour
         // over successive frames. No shield is raised once life reaches zero.
         if (((int)(100f - lifeManager.getPercentLife()) / 20) != nbShield && lifeManager.getCurrentLife() > 0f)
         {
-            // Restarts the sequence: 6 seconds of ring attack (tmpPhase from 10 down to 4), a
+            // Restarts the sequence: 6 seconds of ring attack (phaseTime from 10 down to 4), a
             // 4-second pause, then the regular attack.
-            tmpPopBullet = 1f;
-            tmpPopEnnemies = 0f;
-            tmpPhase = 10f;
+            timeBeforePopBullet = 1f;
+            timeBeforePopEnnemies = 0f;
+            phaseTime = 10f;
             colorId = 0;
-            colorId2 = 0;
+            ennemyColorId = 0;
             nbShield++;
             GetComponentInChildren<ShieldManager>().isOn = true;
             phase = nbShield;
@@ -91,64 +91,64 @@ public class Boss2AI : MonoBehaviour
         if (phase == 0)
         {
             AkSoundEngine.SetSwitch("Music_Boss_Phases", "Phase01", GameObject.Find("GameManager"));
-            tmpPhase = 10f;
-            if(tmpPopEnnemies <= 0f)
+            phaseTime = 10f;
+            if(timeBeforePopEnnemies <= 0f)
             {
-                Spawn(spawnBack[0], ennemies, -tmpPopEnnemies, colorId2 % 3);
-                colorId2++;
-                tmpPopEnnemies += 0.6f;
+                Spawn(spawnBack[0], ennemies, -timeBeforePopEnnemies, ennemyColorId % 3);
+                ennemyColorId++;
+                timeBeforePopEnnemies += 0.6f;
             }
 
-            if (tmpPopBullet <= 0f)
+            if (timeBeforePopBullet <= 0f)
             {
                 foreach (var item in spawnBullet)
                 {
-                    GameObject a = Spawn(item, bullet, -tmpPopBullet, colorId % 3);
+                    GameObject a = Spawn(item, bullet, -timeBeforePopBullet, colorId % 3);
                     a.GetComponent<moveFoward>().speed = 3f;
                 }
                 colorId++;
-                tmpPopBullet += 0.2f;
+                timeBeforePopBullet += 0.2f;
             }
 
-            tmpPopEnnemies -= Time.deltaTime;
-            tmpPopBullet -= Time.deltaTime;
+            timeBeforePopEnnemies -= Time.deltaTime;
+            timeBeforePopBullet -= Time.deltaTime;
         }
         else
         {
             // During the pause the timers and colours are held at zero, so the regular attack
             // starts with an immediate volley.
-            if(tmpPhase <= 4f && tmpPhase > 0)
+            if(phaseTime <= 4f && phaseTime > 0)
             {
-                tmpPopBullet = 0f;
-                tmpPopEnnemies = 0f;
+                timeBeforePopBullet = 0f;
+                timeBeforePopEnnemies = 0f;
                 colorId = 0;
-                colorId2 = 0;
-                tmpPhase -= Time.deltaTime;
+                ennemyColorId = 0;
+                phaseTime -= Time.deltaTime;
                 return;
             }
-            else if (tmpPhase <= 0f)
+            else if (phaseTime <= 0f)
             {
-                if (tmpPopBullet <= 0f)
+                if (timeBeforePopBullet <= 0f)
                 {
                     foreach (var item in spawnBullet)
                     {
-                        GameObject a = Spawn(item, bullet, -tmpPopBullet, colorId % 3);
+                        GameObject a = Spawn(item, bullet, -timeBeforePopBullet, colorId % 3);
                         a.GetComponent<moveFoward>().speed = 3f;
                     }
                     colorId++;
                     // Intervals shrink with each shield. At phase 3, bullets come every 0.16 s and
                     // enemies every 0.58 s.
-                    tmpPopBullet += 0.2f - ((phase - 1) * 0.02f);
+                    timeBeforePopBullet += 0.2f - ((phase - 1) * 0.02f);
                 }
-                if (tmpPopEnnemies <= 0f)
+                if (timeBeforePopEnnemies <= 0f)
                 {
-                    Spawn(spawnBack[1], ennemies, -tmpPopEnnemies, colorId2 % 3);
-                    Spawn(spawnBack[2], ennemies, -tmpPopEnnemies, colorId2 % 3);
-                    colorId2++;
-                    tmpPopEnnemies += 0.6f - ((phase - 1) * 0.01f);
+                    Spawn(spawnBack[1], ennemies, -timeBeforePopEnnemies, ennemyColorId % 3);
+                    Spawn(spawnBack[2], ennemies, -timeBeforePopEnnemies, ennemyColorId % 3);
+                    ennemyColorId++;
+                    timeBeforePopEnnemies += 0.6f - ((phase - 1) * 0.01f);
                 }
-                tmpPopEnnemies -= Time.deltaTime;
-                tmpPopBullet -= Time.deltaTime;
+                timeBeforePopEnnemies -= Time.deltaTime;
+                timeBeforePopBullet -= Time.deltaTime;
                 AkSoundEngine.SetSwitch("Music_Boss_Phases", "Phase01", GameObject.Find("GameManager"));
             }
             else
@@ -172,15 +172,15 @@ public class Boss2AI : MonoBehaviour
                     }
                 }
                 
-                if (tmpPopEnnemies <= 0)
+                if (timeBeforePopEnnemies <= 0)
                 {
                     foreach (GameObject pouet in spawnZone)
                     {
-                        Spawn(pouet, ennemies, -tmpPopEnnemies, spawnList[0]);
+                        Spawn(pouet, ennemies, -timeBeforePopEnnemies, spawnList[0]);
                     }
-                    tmpPopEnnemies += 1.75f;
+                    timeBeforePopEnnemies += 1.75f;
                 }
-                if (tmpPopBullet <= 0)
+                if (timeBeforePopBullet <= 0)
                 {
                     ArrayList used = new ArrayList();
                     for (int i = 0; i < 4; i++)
@@ -204,15 +204,15 @@ public class Boss2AI : MonoBehaviour
                         }
                         // The four random enemies alternate between the second and third colours
                         // on each volley.
-                        Spawn(spawnZone[id], ennemies, -tmpPopBullet, spawnList[1 + colorId % 2]);
+                        Spawn(spawnZone[id], ennemies, -timeBeforePopBullet, spawnList[1 + colorId % 2]);
                         used.Add(id);
                     }
                     colorId++;
-                    tmpPopBullet += 2f;
+                    timeBeforePopBullet += 2f;
                 }
-                tmpPopEnnemies -= Time.deltaTime;
-                tmpPopBullet -= Time.deltaTime;
-                tmpPhase -= Time.deltaTime;
+                timeBeforePopEnnemies -= Time.deltaTime;
+                timeBeforePopBullet -= Time.deltaTime;
+                phaseTime -= Time.deltaTime;
             }
         }
 

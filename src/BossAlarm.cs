@@ -15,18 +15,18 @@ public class BossAlarm : MonoBehaviour {
     public float pulseScaleMax = 3f;
     public int[] bossName;
 
-    private float tmpTime;
+    private float timeBeforePulse;
     private int currentPulse;
 
-    private float tmpAlarmTime;
+    private float timeBeforeLetter;
     private int currentLetter;
-    private bool didntDo;
+    private bool isComboPlayed;
 	// Use this for initialization
 	void Start () {
 
         bossName = boss.GetComponent<BossName>().bossName;
-        tmpAlarmTime = 0.1f;
-        tmpTime = 0;
+        timeBeforeLetter = 0.1f;
+        timeBeforePulse = 0;
 
         DisplayGameObjectOnCircle displayer = GetComponent<DisplayGameObjectOnCircle>();
         displayer.startAngle = 90f;
@@ -43,8 +43,8 @@ public class BossAlarm : MonoBehaviour {
 
         // Interval between pulses. For example, alarmTime 3 with nbPulse 6 gives one pulse every
         // 0.5 s.
-        float devisor = alarmTime / nbPulse;
-        float devisor2 = alarmTime / bossName.Length;
+        float pulseInterval = alarmTime / nbPulse;
+        float letterInterval = alarmTime / bossName.Length;
 
         // This is checked before spawning a pulse, so the boss appears on the frame after the last
         // pulse. Destroy is deferred, so the rest of this Update still runs.
@@ -55,7 +55,7 @@ public class BossAlarm : MonoBehaviour {
         }
        
 
-        if (tmpTime <= 0)
+        if (timeBeforePulse <= 0)
         {
             GameObject p = Instantiate(pulse);
             p.GetComponent<LineRenderer>().SetColors(Color.red, Color.red);
@@ -63,13 +63,13 @@ public class BossAlarm : MonoBehaviour {
             p.GetComponent<DrawCircle>().stepScale = 3;
             p.GetComponent<DrawCircle>().isColorFading = true;
             p.GetComponent<DrawCircle>().currentColor = Color.red;
-            tmpTime = devisor;
+            timeBeforePulse = pulseInterval;
             currentPulse++;
         }
         else
-            tmpTime -= Time.deltaTime;
+            timeBeforePulse -= Time.deltaTime;
 
-        if (tmpAlarmTime <= 0)
+        if (timeBeforeLetter <= 0)
         {
             if (currentLetter != bossName.Length)
             {
@@ -98,7 +98,7 @@ public class BossAlarm : MonoBehaviour {
 
 
                 displayer.Draw();
-                tmpAlarmTime = devisor2;
+                timeBeforeLetter = letterInterval;
             }
 
         }
@@ -107,13 +107,13 @@ public class BossAlarm : MonoBehaviour {
             DisplayGameObjectOnCircle displayer = GetComponent<DisplayGameObjectOnCircle>();
 
             // The full name combo plays only once, halfway through the last letter's interval.
-            if (displayer.idColor.Length > 0 && displayer.idColor.Length == bossName.Length && !didntDo && tmpAlarmTime <= devisor2 / 2)
+            if (displayer.idColor.Length > 0 && displayer.idColor.Length == bossName.Length && !isComboPlayed && timeBeforeLetter <= letterInterval / 2)
             {
                 GameObject.Find("GameManager").GetComponent<ComboManager>().Play_Sound(displayer.idColor);
-                didntDo = true;
+                isComboPlayed = true;
             }
 
-            tmpAlarmTime -= Time.deltaTime;
+            timeBeforeLetter -= Time.deltaTime;
         }
 	}
 }

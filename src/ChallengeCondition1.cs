@@ -10,7 +10,7 @@ public class ChallengeCondition1 : MonoBehaviour {
 
     public GameObject ScorePanel;
     public GameObject Timer;
-    private float tmpTime;
+    private float elapsedTime;
 
     public float TimeLimite = 45;
     public long ScoreWanted = 150000;
@@ -43,7 +43,7 @@ public class ChallengeCondition1 : MonoBehaviour {
 
         // The end branch runs every frame until the panel becomes active. A score below
         // ScoreWanted passes true to ShowScorePanel.
-        if (!(tmpTime < TimeLimite))
+        if (!(elapsedTime < TimeLimite))
         {
             Timer.SetActive(false);
 
@@ -68,8 +68,8 @@ public class ChallengeCondition1 : MonoBehaviour {
         else
         {
             Timer.SetActive(true);
-            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((TimeLimite - tmpTime));
-            tmpTime += Time.deltaTime;
+            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((TimeLimite - elapsedTime));
+            elapsedTime += Time.deltaTime;
         }
     }
 }

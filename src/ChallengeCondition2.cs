@@ -9,7 +9,7 @@ public class ChallengeCondition2 : MonoBehaviour {
 
     public GameObject ScorePanel;
     public GameObject Timer;
-    private float tmpTime;
+    private float elapsedTime;
     public GameObject boss;
     private GameObject b;
 
@@ -48,12 +48,12 @@ public class ChallengeCondition2 : MonoBehaviour {
     {
         if (ScorePanel.activeSelf)
         {
-            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(tmpTime);
+            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(elapsedTime);
             Timer.SetActive(false);
             return;
         }
 
-        if (!(tmpTime < timeWanted))
+        if (!(elapsedTime < timeWanted))
         {
             Timer.SetActive(false);
 
@@ -68,7 +68,7 @@ public class ChallengeCondition2 : MonoBehaviour {
 
             GameObject.Find("GameManager").GetComponent<ScoreManager>().ShowScorePanel(false);
 
-            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(tmpTime);
+            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(elapsedTime);
         }
         else
         {
@@ -82,8 +82,8 @@ public class ChallengeCondition2 : MonoBehaviour {
             GameManager.GetComponent<InputManager>().canSlowTime = false;
 
             Timer.SetActive(true);
-            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - tmpTime));
-            tmpTime += Time.deltaTime;
+            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - elapsedTime));
+            elapsedTime += Time.deltaTime;
         }
     }
 }

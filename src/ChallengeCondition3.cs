@@ -9,7 +9,7 @@ public class ChallengeCondition3 : MonoBehaviour {
 
     public GameObject ScorePanel;
     public GameObject Timer;
-    private float tmpTime;
+    private float elapsedTime;
 
     public float TimeLimite = 45;
     public long ScoreWanted = 150000;
@@ -42,7 +42,7 @@ public class ChallengeCondition3 : MonoBehaviour {
 
         // When time runs out, player input stops, the player becomes invulnerable and the panel
         // outcome is set by total score.
-        if (!(tmpTime < TimeLimite))
+        if (!(elapsedTime < TimeLimite))
         {
             Timer.SetActive(false);
 
@@ -67,8 +67,8 @@ public class ChallengeCondition3 : MonoBehaviour {
         else
         {
             Timer.SetActive(true);
-            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((TimeLimite - tmpTime));
-            tmpTime += Time.deltaTime;
+            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((TimeLimite - elapsedTime));
+            elapsedTime += Time.deltaTime;
         }
     }
 }

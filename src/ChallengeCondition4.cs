@@ -9,7 +9,7 @@ public class ChallengeCondition4 : MonoBehaviour {
 
     public GameObject ScorePanel;
     public GameObject Timer;
-    private float tmpTime;
+    private float elapsedTime;
     public GameObject boss;
     private GameObject b;
 
@@ -48,14 +48,14 @@ public class ChallengeCondition4 : MonoBehaviour {
     {
         if (ScorePanel.activeSelf)
         {
-            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(tmpTime);
+            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(elapsedTime);
             Timer.SetActive(false);
             return;
         }
 
         // Surviving for timeWanted always counts as success, and the elapsed time replaces the
         // score text.
-        if (!(tmpTime < timeWanted))
+        if (!(elapsedTime < timeWanted))
         {
             Timer.SetActive(false);
 
@@ -70,7 +70,7 @@ public class ChallengeCondition4 : MonoBehaviour {
 
             GameObject.Find("GameManager").GetComponent<ScoreManager>().ShowScorePanel(false);
 
-            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(tmpTime);
+            GameObject.Find("TotalScore").GetComponent<Text>().text = TimeToString(elapsedTime);
         }
         else
         {
@@ -83,8 +83,8 @@ public class ChallengeCondition4 : MonoBehaviour {
             GameManager.GetComponent<InputManager>().canSlowTime = false;
 
             Timer.SetActive(true);
-            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - tmpTime));
-            tmpTime += Time.deltaTime;
+            Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - elapsedTime));
+            elapsedTime += Time.deltaTime;
         }
     }
 }

@@ -10,7 +10,7 @@ public class ComboManager : MonoBehaviour {
 
     private int[] combo = new int[0];
     private int currentSound;
-    private float tmpTime;
+    private float timeBeforeSound;
 
     // Use this for initialization
     void Start () {
@@ -21,7 +21,7 @@ public class ComboManager : MonoBehaviour {
     void Update () {
         if (currentSound < combo.Length)
         {
-            if (tmpTime <= 0)
+            if (timeBeforeSound <= 0)
             {
                 // Colour ids 0, 1 and 2 each have their own trigger; any other id plays the
                 // all-colours trigger.
@@ -34,10 +34,10 @@ public class ComboManager : MonoBehaviour {
                 else
                     AkSoundEngine.PostTrigger("Combo_All_Colors", gameObject);
                 currentSound++;
-                tmpTime = timeBetweenSound;
+                timeBeforeSound = timeBetweenSound;
             }
             else
-                tmpTime -= Time.deltaTime;
+                timeBeforeSound -= Time.deltaTime;
         }
     }
 
@@ -48,6 +48,6 @@ public class ComboManager : MonoBehaviour {
     {
         combo = idColors;
         currentSound = 0;
-        tmpTime = 0;
+        timeBeforeSound = 0;
     }
 }

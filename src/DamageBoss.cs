@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class DamageBoss : MonoBehaviour {
-    private float tmp;
+    private float timeBeforeDamage;
 
     // Use this for initialization
     void Start () {
@@ -10,7 +10,7 @@ public class DamageBoss : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (tmp <= 0)
+        if (timeBeforeDamage <= 0)
         {
             // Damage data is an amount of 1, then two false flags.
             ArrayList data = new ArrayList();
@@ -23,8 +23,8 @@ public class DamageBoss : MonoBehaviour {
             {
                 GameObject.Find("Boss 1").SendMessage("ApplyDamage", data);
             }
-            tmp = 1.0f;
+            timeBeforeDamage = 1.0f;
         }
-        tmp -= Time.deltaTime;
+        timeBeforeDamage -= Time.deltaTime;
 	}
 }

@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class InfinityEnnemyGenerator : EnnemyGenerator {
 
-    float tmp;
+    float timeSinceSpawn;
     public System.Collections.ArrayList popList;
 
     protected override void Init()
@@ -20,7 +20,7 @@ public class InfinityEnnemyGenerator : EnnemyGenerator {
     protected override GameObject[] Get(float currentTime)
     {
         System.Collections.ArrayList aList = new System.Collections.ArrayList();
-        if(tmp >= timeBetweenSpawn)
+        if(timeSinceSpawn >= timeBetweenSpawn)
         {
            
             for (int i = 0; i < nbByWave; i++) { 
@@ -56,9 +56,9 @@ public class InfinityEnnemyGenerator : EnnemyGenerator {
                 }
             }
             // The timer resets only on a spawn, so the first wave waits a full interval.
-            tmp = 0;
+            timeSinceSpawn = 0;
         }
-        tmp += Time.deltaTime;
+        timeSinceSpawn += Time.deltaTime;
       
         return  (GameObject[])aList.ToArray(typeof(GameObject));
     }

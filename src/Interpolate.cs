@@ -9,7 +9,7 @@ public abstract class Interpolate
 	private float endTime;
 	private float min;
 	private float max;
-	private float currentTmp;
+	private float currentTime;
 	private bool isRunning;
 
 	public void Stop()
@@ -19,7 +19,7 @@ public abstract class Interpolate
 
 	public void Init(float min, float max, float endTime)
 	{
-		currentTmp = 0f;
+		currentTime = 0f;
 		this.endTime = endTime;
 		this.min = min;
 		this.max = max;
@@ -33,11 +33,11 @@ public abstract class Interpolate
 	
 	public void Update () 
 	{
-	    currentTmp += Time.deltaTime;
+	    currentTime += Time.deltaTime;
 	    // Time is clamped at endTime, so Get ends at max.
-	    if (currentTmp > endTime)
+	    if (currentTime > endTime)
 	    {
-	        currentTmp = endTime;
+	        currentTime = endTime;
 	        isRunning = false;
 	    }
 	}
@@ -45,10 +45,10 @@ public abstract class Interpolate
 	public float Get()
 	{
 		// endTime of 0 divides by zero.
-		float nTmp = currentTmp/ endTime;
-		float res = Calc(nTmp);
+		float normalizedTime = currentTime/ endTime;
+		float res = Calc(normalizedTime);
 		return (max-min) * res + min;
 	}
 	
-	protected abstract float Calc(float nTmp);
+	protected abstract float Calc(float normalizedTime);
 }

@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class LinearInterpolate : Interpolate
 {
-	protected override float Calc(float nTmp)
+	protected override float Calc(float normalizedTime)
 	{
-		return nTmp;
+		return normalizedTime;
 	}
 }

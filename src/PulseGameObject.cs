@@ -11,15 +11,15 @@ public class PulseGameObject : MonoBehaviour {
     private GameObject[] objects;
     private Vector3[] scales;
     private float period;
-    private float tmpTime;
+    private float elapsedTime;
 
     // Update is called once per frame
     void Update () {
         if (isOn)
         {
-            tmpTime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             // 1 at the start of each period, 0 halfway.
-            float factor = (1 + Mathf.Cos(Mathf.PI * 2f * tmpTime / period)) / 2;
+            float factor = (1 + Mathf.Cos(Mathf.PI * 2f * elapsedTime / period)) / 2;
             if (!objects[0].GetComponent<Renderer>().enabled)
             {
                 isOn = false;
@@ -37,7 +37,7 @@ public class PulseGameObject : MonoBehaviour {
         this.objects = objects;
         this.isOn = isOn;
         this.period = period;
-        tmpTime = 0;
+        elapsedTime = 0;
         scales = new Vector3[objects.Length];
         for (int i = 0; i < objects.Length; i++)
         {

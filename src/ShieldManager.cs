@@ -11,7 +11,7 @@ public class ShieldManager : MonoBehaviour {
 	public bool isOn = false;
 	public GameObject player;
 	public GameObject[] shieldParents;
-	private float tmpTime;
+	private float timeLeft;
 	public float fadeTime = 2.0f;
 	public float rotationStep = 10.0f;
 	public float radCircle = 0.006f;
@@ -50,9 +50,9 @@ public class ShieldManager : MonoBehaviour {
 		if (isOn)
 		{
 			// Refills the timer when isOn is set after it expired.
-			if (tmpTime <= 0)
+			if (timeLeft <= 0)
 			{
-				tmpTime = fadeTime;
+				timeLeft = fadeTime;
 			}
             foreach (GameObject ins in shields)
             {
@@ -93,10 +93,10 @@ public class ShieldManager : MonoBehaviour {
             }
             if (this.gameObject.transform.localPosition != Vector3.zero)
 				this.gameObject.transform.localPosition = Vector3.zero;
-			tmpTime -= Time.deltaTime;
-			if (tmpTime <= 0)
+			timeLeft -= Time.deltaTime;
+			if (timeLeft <= 0)
 				this.isOn = false;
-			else if (tmpTime < fadeTime / 2 && isFading && !GetComponent<PulseGameObject>().isOn)
+			else if (timeLeft < fadeTime / 2 && isFading && !GetComponent<PulseGameObject>().isOn)
 			{
 				GetComponent<PulseGameObject>().Run(shields, true, fadeTime / 9);
 			}

@@ -6,8 +6,8 @@ using System;
 /// </summary>
 public class TanHInterpolate : Interpolate
 {
-	protected override float Calc(float nTmp)
+	protected override float Calc(float normalizedTime)
 	{
-		return (float)Math.Tanh(Mathf.PI*nTmp);
+		return (float)Math.Tanh(Mathf.PI*normalizedTime);
 	}
 }

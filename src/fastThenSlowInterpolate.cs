@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class FastThenSlowInterpolate : Interpolate
 {
-	protected override float Calc(float nTmp)
+	protected override float Calc(float normalizedTime)
 	{
-		return Mathf.Pow(nTmp - 1, 3) + 1;
+		return Mathf.Pow(normalizedTime - 1, 3) + 1;
 	}
 }

@@ -13,18 +13,18 @@ public class shoot : MonoBehaviour {
     /// </summary>
     public float fireRate = 0.1f;
 
-    private float tmpTime;
+    private float timeBeforeShot;
 
     // Update is called once per frame
     void Update () {
-        if (tmpTime > 0)
-            tmpTime -= Time.deltaTime;
+        if (timeBeforeShot > 0)
+            timeBeforeShot -= Time.deltaTime;
     }
 
     void OnShoot()
     {
         // The message also reaches a disabled component.
-        if (!enabled || tmpTime > 0)
+        if (!enabled || timeBeforeShot > 0)
             return;
 
         // Player bullets are not in BulletManager's pool, so bm stays null and they are destroyed
@@ -37,6 +37,6 @@ public class shoot : MonoBehaviour {
         b.GetComponent<moveFoward>().KillAtCenter = true;
         b.GetComponent<ColorManager>().SetColor(GetComponent<ColorManager>().actualIdColor);
         // Adding keeps the rate steady; the overshoot left is under one frame.
-        tmpTime += fireRate;
+        timeBeforeShot += fireRate;
     }
 }
