@@ -27,12 +27,12 @@ public class BombManager : MonoBehaviour {
             // A color with zero resource spawns none of its three bombs.
             if (rm.ressource[OutskirtsColor.colors[j % 3][0]] != 0)
             {
-                GameObject bombero = Instantiate(bomb);
-                float actual = 0;
-                bombero.GetComponent<ColorManager>().actualIdColor = j % 3;
+                GameObject newBomb = Instantiate(bomb);
+                float shakeCandidate = 0;
+                newBomb.GetComponent<ColorManager>().actualIdColor = j % 3;
                 // Scales linearly with resource, e.g. min 1.5, max 4, resource half of max gives
                 // 1.5 + 2.5 × 0.5 = 2.75.
-                bombero.GetComponent<DrawCircle>().endScale = endMinScale + ((endMaxScale - endMinScale) * (float)rm.ressource[OutskirtsColor.colors[j % 3][0]] / (float)rm.maxResource);
+                newBomb.GetComponent<DrawCircle>().endScale = endMinScale + ((endMaxScale - endMinScale) * (float)rm.ressource[OutskirtsColor.colors[j % 3][0]] / (float)rm.maxResource);
                 Vector3 position = transform.position;
                 float x1 = 0.5f * Mathf.Cos(i);
                 float y1 = 0.5f * Mathf.Sin(i);
@@ -40,14 +40,14 @@ public class BombManager : MonoBehaviour {
                 // 0.5.
                 position.y = position.y + x1;
                 position.x = position.x + y1;
-                bombero.transform.position = position;
+                newBomb.transform.position = position;
                 // Damage is a third of that color's resource.
-                bombero.GetComponent<BombImpact>().damage = rm.ressource[OutskirtsColor.colors[j % 3][0]]/3;
+                newBomb.GetComponent<BombImpact>().damage = rm.ressource[OutskirtsColor.colors[j % 3][0]]/3;
                 // The shake candidate is endScale / stepScale × 0.2; only this launch's largest is kept.
-                actual = (bombero.GetComponent<DrawCircle>().endScale / bombero.GetComponent<DrawCircle>().stepScale) * 2e-1f;
-                if (actual > shake)
+                shakeCandidate = (newBomb.GetComponent<DrawCircle>().endScale / newBomb.GetComponent<DrawCircle>().stepScale) * 2e-1f;
+                if (shakeCandidate > shake)
                 {
-                    shake = actual;
+                    shake = shakeCandidate;
                 }
                 if (j % 3 == 0)
                 {

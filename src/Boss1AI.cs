@@ -101,9 +101,9 @@ public class Boss1AI : MonoBehaviour
             {
                 if (phase == 1)
                 {
-                    foreach (GameObject i in spawnZone)
+                    foreach (GameObject item in spawnZone)
                     {
-                        Destroy(i);
+                        Destroy(item);
                     }
                     spawnZone = null;
                     Destroy(spawnParent);
@@ -121,9 +121,9 @@ public class Boss1AI : MonoBehaviour
                 }
                 else
                 {
-                    foreach (GameObject i in spawnZone)
+                    foreach (GameObject item in spawnZone)
                     {
-                        Destroy(i);
+                        Destroy(item);
                     }
                     spawnZone = null;
                     Destroy(spawnParent);
@@ -280,20 +280,20 @@ public class Boss1AI : MonoBehaviour
             return;
 
         int id = 0;
-        foreach (GameObject i in spawnZone)
+        foreach (GameObject spawnPoint in spawnZone)
         {
             GameObject a = bm.GetBullet(bulletType);
             a.SetActive(true);
             a.tag = "Ennemy";
             a.layer = gameObject.layer;
             a.transform.parent = null;
-            a.transform.position = i.transform.position;
+            a.transform.position = spawnPoint.transform.position;
             a.GetComponent<moveFoward>().speed = 2f;
 
             Vector3 origine = new Vector3(0, 1f, 0);
             // This turns relative to the bullet's current rotation. Starting from identity, its
             // local up ends up pointing from the world origin out through the spawn point.
-            var angSec = AngleSigned(i.transform.position, origine, -Vector3.forward);
+            var angSec = AngleSigned(spawnPoint.transform.position, origine, -Vector3.forward);
             a.transform.Rotate(new Vector3(0, 0, angSec));
             // Colours cycle through three ids around the ring.
             a.GetComponent<ColorManager>().actualIdColor = id % 3;

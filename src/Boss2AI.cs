@@ -174,9 +174,9 @@ public class Boss2AI : MonoBehaviour
                 
                 if (timeBeforePopEnnemies <= 0)
                 {
-                    foreach (GameObject pouet in spawnZone)
+                    foreach (GameObject spawnPoint in spawnZone)
                     {
-                        Spawn(pouet, ennemies, -timeBeforePopEnnemies, spawnList[0]);
+                        Spawn(spawnPoint, ennemies, -timeBeforePopEnnemies, spawnList[0]);
                     }
                     timeBeforePopEnnemies += 1.75f;
                 }
@@ -219,7 +219,7 @@ public class Boss2AI : MonoBehaviour
         
     }
 
-    private GameObject Spawn(GameObject Spawn, GameObject obj, float delta, int colorId)
+    private GameObject Spawn(GameObject spawnPoint, GameObject obj, float delta, int colorId)
     {
         GameObject a;
         // Bullets come from the pool and need Reset. Any other prefab is instantiated fresh.
@@ -233,8 +233,8 @@ public class Boss2AI : MonoBehaviour
         }
         a.tag = "Ennemy";
         a.layer = gameObject.layer;
-        a.transform.position = Spawn.transform.position;
-        Vector3 dir1 = Spawn.transform.position.normalized;
+        a.transform.position = spawnPoint.transform.position;
+        Vector3 dir1 = spawnPoint.transform.position.normalized;
         var ang = AngleSigned(Vector3.up, dir1, -Vector3.forward);
         // Starting from an identity rotation, this leaves the object's local up pointing from the
         // world origin out through the spawn point.

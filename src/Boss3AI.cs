@@ -77,11 +77,11 @@ public class Boss3AI : MonoBehaviour
                     float x = 0.5f * (float)Mathf.Cos(1.25663706f * i);
                     float y = 0.5f * (float)Mathf.Sin(1.25663706f * i);
 
-                    GameObject bullet = new GameObject();
+                    GameObject spawnPoint = new GameObject();
                     spawnParentEnnemies.transform.position = Vector3.zero;
-                    bullet.transform.parent = spawnParentEnnemies.transform;
-                    bullet.transform.position = new Vector3(x, y, 0);
-                    spawnZoneEnnemies[(int)i] = bullet;
+                    spawnPoint.transform.parent = spawnParentEnnemies.transform;
+                    spawnPoint.transform.position = new Vector3(x, y, 0);
+                    spawnZoneEnnemies[(int)i] = spawnPoint;
                 }
 
                 int j = 0;
@@ -96,11 +96,11 @@ public class Boss3AI : MonoBehaviour
                     float x = 0.5f * (float)Mathf.Cos(0.07853981634f * i);
                     float y = 0.5f * (float)Mathf.Sin(0.07853981634f * i);
 
-                    GameObject bullet = new GameObject();
+                    GameObject spawnPoint = new GameObject();
                     spawnParent.transform.position = Vector3.zero;
-                    bullet.transform.parent = spawnParentEnnemies.transform;
-                    bullet.transform.position = new Vector3(x, y, 0);
-                    spawnZone[j] = bullet;
+                    spawnPoint.transform.parent = spawnParentEnnemies.transform;
+                    spawnPoint.transform.position = new Vector3(x, y, 0);
+                    spawnZone[j] = spawnPoint;
                     j++;
                 }
             }
@@ -167,10 +167,10 @@ public class Boss3AI : MonoBehaviour
                     float x = 0.5f * (float)Mathf.Cos(1.25663706f * i);
                     float y = 0.5f * (float)Mathf.Sin(1.25663706f * i);
 
-                    GameObject bullet = new GameObject();
-                    bullet.transform.parent = spawnParentBis.transform;
-                    bullet.transform.position = new Vector3(x, y, 0);
-                    spawnZoneBis[(int)i] = bullet;
+                    GameObject spawnPoint = new GameObject();
+                    spawnPoint.transform.parent = spawnParentBis.transform;
+                    spawnPoint.transform.position = new Vector3(x, y, 0);
+                    spawnZoneBis[(int)i] = spawnPoint;
                 }
             }
 
@@ -225,7 +225,7 @@ public class Boss3AI : MonoBehaviour
 
         int i = 0;
 
-        foreach (var z in spawnZone)
+        foreach (var spawn in spawnZone)
         {
             
             GameObject bullet = bm.GetBullet(bulletType);
@@ -236,7 +236,7 @@ public class Boss3AI : MonoBehaviour
             bullet.GetComponent<moveFoward>().speed = 2f;
 
             Vector3 axis = new Vector3(0, 1, 0);
-            float angle = AngleSigned(z.transform.position, axis, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.position, axis, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = i%3;
             bullet.GetComponent<ColorManager>().SetColor(bullet.GetComponent<ColorManager>().actualIdColor);
@@ -256,16 +256,16 @@ public class Boss3AI : MonoBehaviour
 
         if (!isShooting) return;
         int i = 0;
-        foreach (var z in spawnZone)
+        foreach (var spawn in spawnZone)
         {
             GameObject bullet = bm.GetBullet(bulletType);
             bullet.tag = "Ennemy";
             bullet.layer = gameObject.layer;
-            bullet.transform.position = z.transform.position;
+            bullet.transform.position = spawn.transform.position;
             bullet.GetComponent<moveFoward>().speed = 2f;
       
             Vector3 axis = new Vector3(0, 1, 0);
-            float angle = AngleSigned(z.transform.position, axis, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.position, axis, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = colorId;
             bullet.GetComponent<ColorManager>().SetColor(bullet.GetComponent<ColorManager>().actualIdColor);
@@ -288,7 +288,7 @@ public class Boss3AI : MonoBehaviour
 
         if (!isShooting) return;
         int i = 0;
-        foreach (var z in spawnZone)
+        foreach (var spawn in spawnZone)
         {
             GameObject bullet = Instantiate(obj);
             bullet.tag = "Ennemy";
@@ -297,7 +297,7 @@ public class Boss3AI : MonoBehaviour
         
         
             Vector3 axis = spawnZone[0].transform.localPosition.normalized;
-            float angle = AngleSigned(z.transform.localPosition.normalized, axis, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.localPosition.normalized, axis, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = colorId;
             bullet.GetComponentInChildren<Move>().DoMove(delta);

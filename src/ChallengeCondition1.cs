@@ -47,21 +47,21 @@ public class ChallengeCondition1 : MonoBehaviour {
         {
             Timer.SetActive(false);
 
-            GameObject GameManager = GameObject.Find("GameManager");
+            GameObject gameManager = GameObject.Find("GameManager");
 
             GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
-            GameManager.GetComponent<InputManager>().canSlowTime = false;
-            GameManager.GetComponent<InputManager>().canMove = false;
+            gameManager.GetComponent<InputManager>().canSlowTime = false;
+            gameManager.GetComponent<InputManager>().canMove = false;
 
             GameObject.Find("Player Controller").GetComponent<CreditManager>().isInvunerable = true;
 
 
-            if (GameManager.GetComponent<ScoreManager>().GetTotalScore() < ScoreWanted)
+            if (gameManager.GetComponent<ScoreManager>().GetTotalScore() < ScoreWanted)
             {
-                GameManager.GetComponent<ScoreManager>().ShowScorePanel(true);
+                gameManager.GetComponent<ScoreManager>().ShowScorePanel(true);
             }
             else
-                GameManager.GetComponent<ScoreManager>().ShowScorePanel(false);
+                gameManager.GetComponent<ScoreManager>().ShowScorePanel(false);
 
             GameObject.Find("TotalScore").GetComponent<Text>().text = GameObject.Find("GameManager").GetComponent<ScoreManager>().GetTotalScoreFormat();
         }

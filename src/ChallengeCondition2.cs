@@ -19,10 +19,10 @@ public class ChallengeCondition2 : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        GameObject GameManager = GameObject.Find("GameManager");
+        GameObject gameManager = GameObject.Find("GameManager");
 
         GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
-        GameManager.GetComponent<InputManager>().canSlowTime = false;
+        gameManager.GetComponent<InputManager>().canSlowTime = false;
 
 
         b = Instantiate(boss);
@@ -57,11 +57,11 @@ public class ChallengeCondition2 : MonoBehaviour {
         {
             Timer.SetActive(false);
 
-            GameObject GameManager = GameObject.Find("GameManager");
+            GameObject gameManager = GameObject.Find("GameManager");
 
             GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
-            GameManager.GetComponent<InputManager>().canSlowTime = false;
-            GameManager.GetComponent<InputManager>().canMove = false;
+            gameManager.GetComponent<InputManager>().canSlowTime = false;
+            gameManager.GetComponent<InputManager>().canMove = false;
 
             GameObject.Find("Player Controller").GetComponent<CreditManager>().isInvunerable = true;
 
@@ -77,9 +77,9 @@ public class ChallengeCondition2 : MonoBehaviour {
             if(b.GetComponentInChildren<Boss1AI>().enabled)
                 b.GetComponentInChildren<LifeManager>().SetLifePercentage(bossLifePercentage);
 
-            GameObject GameManager = GameObject.Find("GameManager");
+            GameObject gameManager = GameObject.Find("GameManager");
             // Slow time is turned off again every frame in case another script re-enables it.
-            GameManager.GetComponent<InputManager>().canSlowTime = false;
+            gameManager.GetComponent<InputManager>().canSlowTime = false;
 
             Timer.SetActive(true);
             Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - elapsedTime));

@@ -19,10 +19,10 @@ public class ChallengeCondition4 : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        GameObject GameManager = GameObject.Find("GameManager");
+        GameObject gameManager = GameObject.Find("GameManager");
 
         GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
-        GameManager.GetComponent<InputManager>().canSlowTime = false;
+        gameManager.GetComponent<InputManager>().canSlowTime = false;
 
 
         b = Instantiate(boss);
@@ -59,11 +59,11 @@ public class ChallengeCondition4 : MonoBehaviour {
         {
             Timer.SetActive(false);
 
-            GameObject GameManager = GameObject.Find("GameManager");
+            GameObject gameManager = GameObject.Find("GameManager");
 
             GameObject.Find("Player Controller").GetComponent<shoot>().enabled = false;
-            GameManager.GetComponent<InputManager>().canSlowTime = false;
-            GameManager.GetComponent<InputManager>().canMove = false;
+            gameManager.GetComponent<InputManager>().canSlowTime = false;
+            gameManager.GetComponent<InputManager>().canMove = false;
 
             GameObject.Find("Player Controller").GetComponent<CreditManager>().isInvunerable = true;
 
@@ -79,8 +79,8 @@ public class ChallengeCondition4 : MonoBehaviour {
             if (b.GetComponentInChildren<Boss2AI>().enabled)
                 b.GetComponentInChildren<LifeManager>().SetLifePercentage(bossLifePercentage);
 
-            GameObject GameManager = GameObject.Find("GameManager");
-            GameManager.GetComponent<InputManager>().canSlowTime = false;
+            GameObject gameManager = GameObject.Find("GameManager");
+            gameManager.GetComponent<InputManager>().canSlowTime = false;
 
             Timer.SetActive(true);
             Timer.GetComponent<Text>().text = "Time:\n" + TimeToString((timeWanted - elapsedTime));

@@ -10,7 +10,7 @@ public class CinematicManager : MonoBehaviour {
     public GameObject SecondPlayer;
     public GameObject BossDisplay;
     public GameObject AlarmBoss;
-    FastThenSlowInterpolate LI;
+    FastThenSlowInterpolate interpolate;
     float timeAnimation;
 
     delegate bool DCinematic();
@@ -25,7 +25,7 @@ public class CinematicManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        LI = new FastThenSlowInterpolate();
+        interpolate = new FastThenSlowInterpolate();
         // Order matters: index 0 is BasicCinematic and index 1 is IntroLevel1, as used by
         // PlayCinematic and the scene checks.
         cinematicList = new DCinematic[] { BasicCinematic, IntroLevel1 };
@@ -74,10 +74,10 @@ public class CinematicManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Timeline driven by timeAnimation in seconds. At the end of each segment LI is re-initialised
-    /// so the next segment's LI.Get() starts again. At 4 the alarm spawns, the second player is
-    /// destroyed at 7, and the next level loads at 8. This method always returns false, so it is
-    /// left only when a scene load resets playCinematic.
+    /// Timeline driven by timeAnimation in seconds. At the end of each segment interpolate is
+    /// re-initialised so the next segment's interpolate.Get() starts again. At 4 the alarm spawns, the
+    /// second player is destroyed at 7, and the next level loads at 8. This method always returns
+    /// false, so it is left only when a scene load resets playCinematic.
     /// </summary>
     bool IntroLevel1()
     {
@@ -86,7 +86,7 @@ public class CinematicManager : MonoBehaviour {
         // calls add Time.deltaTime.
         if(timeAnimation == 0)
         {
-            LI.Init(0, 1, 1);
+            interpolate.Init(0, 1, 1);
             // A first frame with no time passed comes back here; the same second player is kept.
             if (tmpSecondPlayer == null)
                 tmpSecondPlayer = Instantiate(SecondPlayer);
@@ -97,7 +97,7 @@ public class CinematicManager : MonoBehaviour {
         Vector3 posP2;
         if (timeAnimation < 1)
         {
-            LI.Update();
+            interpolate.Update();
             // Forced each frame of the first segment, because timeAnimation advances by the scaled
             // deltaTime.
             Time.timeScale = 1;
@@ -109,69 +109,69 @@ public class CinematicManager : MonoBehaviour {
             // (-5.75,-3.85).
             Vector3 vpP1 = (posP1 - posPStart1);
             Vector3 vpP2 = (posP2 - posPStart2);
-            float t = LI.Get();
+            float t = interpolate.Get();
             GameObject.Find("Player").transform.position = posPStart1 + vpP1* t;
             tmpSecondPlayer.transform.position = posPStart2 + vpP2 * t;
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 1)
             {
-                LI.Init(0, 1, 1);
+                interpolate.Init(0, 1, 1);
             }
         }
         else if(timeAnimation < 2)
         {
-            LI.Update();
+            interpolate.Update();
             posP1 = new Vector3(0.5f, -2, 0);
             posP2 = new Vector3(-0.5f, -2, 0);
             Vector3 posPEnd1 = new Vector3(-0.5f, -1.9f, 0);
             Vector3 posPEnd2 = new Vector3(-1.17f, -1.6f, 0);
             Vector3 vpP1 = (posPEnd1 - posP1);
             Vector3 vpP2 = (posPEnd2 - posP2);
-            float t = LI.Get();
+            float t = interpolate.Get();
             GameObject.Find("Player").transform.position = posP1 + vpP1 * t;
             tmpSecondPlayer.transform.position = posP2 + vpP2 * t;
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 2)
             {
-                LI.Init(0, 1, 1);
+                interpolate.Init(0, 1, 1);
             }
         }
         else if (timeAnimation < 3)
         {
-            LI.Update();
+            interpolate.Update();
             Vector3 posPStart1 = new Vector3(-0.5f, -1.9f, 0);
             Vector3 posPStart2 = new Vector3(-1.17f, -1.6f, 0);
             Vector3 posPEnd1 = new Vector3(1.17f, -1.6f, 0);
             Vector3 posPEnd2 = new Vector3(0.5f, -1.9f, 0);
             Vector3 vpP1 = (posPEnd1 - posPStart1);
             Vector3 vpP2 = (posPEnd2 - posPStart2);
-            float t = LI.Get();
+            float t = interpolate.Get();
             GameObject.Find("Player").transform.position = posPStart1 + vpP1 * t;
             tmpSecondPlayer.transform.position = posPStart2 + vpP2 * t;
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 3)
             {
-                LI.Init(0, 1, 1);
+                interpolate.Init(0, 1, 1);
             }
         }
         else if (timeAnimation < 4)
         {
-            LI.Update();
+            interpolate.Update();
             Vector3 posPStart1 = new Vector3(1.17f, -1.6f, 0);
             Vector3 posPStart2 = new Vector3(0.5f, -1.9f, 0);
             posP1 = new Vector3(0.5f, -2, 0);
             posP2 = new Vector3(-0.5f, -2, 0);
             Vector3 vpP1 = (posP1 - posPStart1);
             Vector3 vpP2 = (posP2 - posPStart2);
-            float t = LI.Get();
+            float t = interpolate.Get();
             GameObject.Find("Player").transform.position = posPStart1 + vpP1 * t;
             tmpSecondPlayer.transform.position = posPStart2 + vpP2 * t;
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 4)
             {
-                // The third argument 0.7 equals the length of the 4.3–5 window in which LI.Update
-                // is called. 0.8 below likewise matches 6.2–7.
-                LI.Init(0, 1, 0.7f);
+                // The third argument 0.7 equals the length of the 4.3–5 window in which
+                // interpolate.Update is called. 0.8 below likewise matches 6.2–7.
+                interpolate.Init(0, 1, 0.7f);
                 GameObject go = Instantiate(AlarmBoss);
                 go.GetComponent<BossAlarm>().bossName = new int[] { };
                 go.GetComponent<BossAlarm>().alarmTime = 1.0f;
@@ -185,55 +185,55 @@ public class CinematicManager : MonoBehaviour {
         {
             if(timeAnimation > 4.3f)
             {
-                LI.Update();
+                interpolate.Update();
                 Vector3 posPStart1 = new Vector3(0.5f, -2, 0);
                 Vector3 posPStart2 = new Vector3(-0.5f, -2, 0);
                 posP1 = new Vector3(0, -3.5f, 0);
                 posP2 = new Vector3(0f, -2f, 0);
                 Vector3 vpP1 = (posP1 - posPStart1);
                 Vector3 vpP2 = (posP2 - posPStart2);
-                float t = LI.Get();
+                float t = interpolate.Get();
                 GameObject.Find("Player").transform.position = posPStart1 + vpP1 * t;
                 tmpSecondPlayer.transform.position = posPStart2 + vpP2 * t;
             }
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 5)
             {
-                LI.Init(0, 1, 0.8f);
+                interpolate.Init(0, 1, 0.8f);
             }
         }
         else if (timeAnimation < 7)
         {
             if(timeAnimation > 6.2f)
             {
-                LI.Update();
+                interpolate.Update();
                 Vector3 posPStart2 = new Vector3(0, -2, 0);
                 posP2 = new Vector3(0, -7, 0);
-                Vector3 vpP1 = (posP2 - posPStart2);
-                float t = LI.Get();
-                tmpSecondPlayer.transform.position = posPStart2 + vpP1 * t;
+                Vector3 vpP2 = (posP2 - posPStart2);
+                float t = interpolate.Get();
+                tmpSecondPlayer.transform.position = posPStart2 + vpP2 * t;
             }
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 7)
             {
-                LI.Init(0, 1, 1);
+                interpolate.Init(0, 1, 1);
                 Destroy(tmpSecondPlayer);
             }
         }
         else if (timeAnimation < 8)
         {
             // Boss 6 is found by name every frame. Its scale shrinks from 1.5 toward 0 as t goes
-            // from 0 to 1. After 7.85 LI stops updating, and the player reuses the last t until
-            // 7.9.
+            // from 0 to 1. After 7.85 interpolate stops updating, and the player reuses the last t
+            // until 7.9.
             if (timeAnimation < 7.85f)
             {
-                LI.Update();
+                interpolate.Update();
                 var follow = GameObject.Find("Boss 6").GetComponent<FollowPlayerRotation>();
                 follow.enabled = false;
                 var move = GameObject.Find("Boss 6").GetComponent<MoveInCircle>();
                 move.enabled = false;
                 move.transform.position = Vector3.zero;
-                float t = LI.Get();
+                float t = interpolate.Get();
                 move.transform.localScale= new Vector3(1.5f, 1.5f, 1.5f) * (1 - t);
             }
 
@@ -242,21 +242,21 @@ public class CinematicManager : MonoBehaviour {
                 Vector3 posPStart1 = new Vector3(0, -3.5f, 0);
                 Vector3 posPEnd1 = new Vector3(0, 0, 0);
                 Vector3 vpP1 = (posPEnd1 - posPStart1);
-                float t = LI.Get();
+                float t = interpolate.Get();
                 GameObject.Find("Player").transform.position = posPStart1 + vpP1 * t;
             }
             timeAnimation += Time.deltaTime;
             if (timeAnimation >= 8)
             {
-                LI.Init(0, 1, 1);
+                interpolate.Init(0, 1, 1);
                 GameObject.Find("GameManager").GetComponent<LevelManager>().LoadNextLevel();
             }
         }
 
-        // Past 8.5 LI is stopped, but the result is still false.
+        // Past 8.5 interpolate is stopped, but the result is still false.
         if (timeAnimation >= 8.5f)
         {
-            LI.Stop();
+            interpolate.Stop();
             return false;
         }
         return false;
@@ -272,25 +272,25 @@ public class CinematicManager : MonoBehaviour {
         AkSoundEngine.SetSwitch("Player_Color", "Off", gameObject);
         if (timeAnimation == 0)
         {   
-            LI.Init(0, 1, 1);
+            interpolate.Init(0, 1, 1);
             GameObject.Find("Player").transform.position = new Vector3(-10, -5.7f, 0);
 
         }
         if (timeAnimation < 1)
         {
-            LI.Update();
+            interpolate.Update();
             Time.timeScale = 1;
             Vector3 posPEnd = new Vector3(0, -3.5f, 0);
             Vector3 posPStart = new Vector3(-10, -5.7f, 0);
             Vector3 vp = (posPEnd - posPStart);
-            GameObject.Find("Player").transform.position = posPStart + vp * LI.Get();
+            GameObject.Find("Player").transform.position = posPStart + vp * interpolate.Get();
         }
 
         // The check comes before the increment, so it returns true on the first call where
         // timeAnimation has already reached 1.25.
         if (timeAnimation >= 1.25f)
         {
-            LI.Stop();
+            interpolate.Stop();
             AkSoundEngine.SetSwitch("Player_Color", "Purple", gameObject);
             return true;
         }

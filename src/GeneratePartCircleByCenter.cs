@@ -166,7 +166,7 @@ public class GeneratePartCircleByCenter : MonoBehaviour {
     private void DrawBorder()
     {
         int nbPtslrborder = 0;
-        int nbPtslrborderperm = 0;
+        int nbPolygonPoints = 0;
 
 
         for (float f = 0; f + startAngle * Mathf.Deg2Rad < endAngle * Mathf.Deg2Rad; f += 0.05f)
@@ -177,7 +177,7 @@ public class GeneratePartCircleByCenter : MonoBehaviour {
         // start.
         lrborder.SetVertexCount((nbPtslrborder + 1) * 2 + 1);
         // The closing vertex is left out here; a polygon collider closes itself.
-        Vector2[] polygon_points = new Vector2[(nbPtslrborder + 1) * 2];
+        Vector2[] polygonPoints = new Vector2[(nbPtslrborder + 1) * 2];
 
         nbPtslrborder = 0;
         for (float i = 0; i + startAngle * Mathf.Deg2Rad < endAngle * Mathf.Deg2Rad; i += 0.05f)
@@ -186,28 +186,28 @@ public class GeneratePartCircleByCenter : MonoBehaviour {
 			// outside the ring.
 			float x = (radius - thickness/2-borderThickness/2) * Mathf.Cos(i + startAngle * Mathf.Deg2Rad);
             float y = (radius - thickness/2 - borderThickness / 2) * Mathf.Sin(i + startAngle * Mathf.Deg2Rad);
-            Vector3 startVector3bg = new Vector3(x, y, 1);
+            Vector3 startVector3border = new Vector3(x, y, 1);
             if (setPolygonCollider)
             {
-                polygon_points[nbPtslrborderperm++] = new Vector2(x, y);
+                polygonPoints[nbPolygonPoints++] = new Vector2(x, y);
             }
 
-            lrborder.SetPosition(nbPtslrborder, startVector3bg);
+            lrborder.SetPosition(nbPtslrborder, startVector3border);
             nbPtslrborder++;
         }
         float xLast = (radius - thickness/2 - borderThickness / 2) * Mathf.Cos(endAngle*Mathf.Deg2Rad);
         float yLast = (radius - thickness/2 - borderThickness / 2) * Mathf.Sin(endAngle*Mathf.Deg2Rad);
-        Vector3 endVector3bg = new Vector3(xLast, yLast, 1);
+        Vector3 endVector3border = new Vector3(xLast, yLast, 1);
         if (setPolygonCollider)
         {
-            polygon_points[nbPtslrborderperm++] = new Vector2(xLast, yLast);
+            polygonPoints[nbPolygonPoints++] = new Vector2(xLast, yLast);
         }
-        lrborder.SetPosition(nbPtslrborder++, endVector3bg);
+        lrborder.SetPosition(nbPtslrborder++, endVector3border);
 
         xLast = (radius + thickness/2 + borderThickness / 2) * Mathf.Cos(endAngle*Mathf.Deg2Rad);
         yLast = (radius + thickness/2 + borderThickness / 2) * Mathf.Sin(endAngle*Mathf.Deg2Rad);
-        endVector3bg = new Vector3(xLast, yLast, 1);
-        lrborder.SetPosition(nbPtslrborder++, endVector3bg);
+        endVector3border = new Vector3(xLast, yLast, 1);
+        lrborder.SetPosition(nbPtslrborder++, endVector3border);
 
         // The outer edge walks from end back to start, so both edge loops have to produce the same
         // number of steps for the array sizes to hold.
@@ -216,23 +216,23 @@ public class GeneratePartCircleByCenter : MonoBehaviour {
             
 			float x = (radius + thickness/2 + borderThickness / 2) * Mathf.Cos(-i+ endAngle * Mathf.Deg2Rad);
             float y = (radius + thickness/2 + borderThickness / 2) * Mathf.Sin(-i+ endAngle * Mathf.Deg2Rad);
-            Vector3 startVector3bg = new Vector3(x, y, 1);
+            Vector3 startVector3border = new Vector3(x, y, 1);
             if (setPolygonCollider)
             {
-                polygon_points[nbPtslrborderperm++] = new Vector2(x, y);
+                polygonPoints[nbPolygonPoints++] = new Vector2(x, y);
             }
-            lrborder.SetPosition(nbPtslrborder, startVector3bg);
+            lrborder.SetPosition(nbPtslrborder, startVector3border);
             nbPtslrborder++;
         }
         xLast = (radius- thickness/2- borderThickness / 2) * Mathf.Cos(startAngle*Mathf.Deg2Rad);
         yLast = (radius- thickness/2- borderThickness / 2) * Mathf.Sin(startAngle*Mathf.Deg2Rad);
-        endVector3bg = new Vector3(xLast, yLast, 1);
+        endVector3border = new Vector3(xLast, yLast, 1);
         if (setPolygonCollider)
         {
-            polygon_points[nbPtslrborderperm++] = new Vector2(xLast, yLast);
-            GetComponent<PolygonCollider2D>().points = polygon_points;
+            polygonPoints[nbPolygonPoints++] = new Vector2(xLast, yLast);
+            GetComponent<PolygonCollider2D>().points = polygonPoints;
 
         }
-        lrborder.SetPosition(nbPtslrborder, endVector3bg);
+        lrborder.SetPosition(nbPtslrborder, endVector3border);
     }
 }

@@ -14,8 +14,8 @@ public class GuiMouse : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-       GameObject gm= GameObject.Find("Menu Panel");
-        if (gm != null)
+       GameObject menuPanel= GameObject.Find("Menu Panel");
+        if (menuPanel != null)
         {
             GetComponent<SpriteRenderer>().enabled = false;
         }

@@ -44,9 +44,9 @@ public class InfinityEnnemyGenerator : EnnemyGenerator {
                         Vector3 scaleVector = new Vector3(calcV.magnitude / 3, calcV.magnitude / 3, calcV.magnitude / 3);
                         instantiated.transform.localScale = scaleVector;
                         instantiated.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground";
-                        ColorManager cpt = instantiated.GetComponent<ColorManager>();
+                        ColorManager colorManager = instantiated.GetComponent<ColorManager>();
                         int rndColor = Random.Range(0, 100);
-                        cpt.actualIdColor = rndColor % 3;
+                        colorManager.actualIdColor = rndColor % 3;
                         // Returned inactive; the caller decides when to activate them.
                         instantiated.SetActive(false);
                         aList.Add(instantiated);

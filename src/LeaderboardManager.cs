@@ -153,17 +153,17 @@ public class LeaderboardManager : MonoBehaviour
     /// Fills only children named exactly "Name Text" and "Score Text"; other Text children are left
     /// alone.
     /// </summary>
-    private void setterScore(Text[] gos, string name, long score)
+    private void setterScore(Text[] texts, string name, long score)
     {
-        foreach (Text go in gos)
+        foreach (Text text in texts)
         {
-            if(go.name == "Name Text")
+            if(text.name == "Name Text")
             {
-                go.text = name;
+                text.text = name;
             }
-            if(go.name == "Score Text")
+            if(text.name == "Score Text")
             {
-                go.text = ScoreManager.FormatScore(Convert.ToInt64(score));
+                text.text = ScoreManager.FormatScore(Convert.ToInt64(score));
             }
         }
     }

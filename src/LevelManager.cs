@@ -53,10 +53,10 @@ public class LevelManager : MonoBehaviour {
 
         if (SceneManager.GetActiveScene().name == "Score")
         {
-            GameObject SaveData = GameObject.Find("Menu Button");
-            SaveData.GetComponent<Button>().onClick.AddListener(() => LoadLevel("Menu"));
-            SaveData = GameObject.Find("Restart Button");
-            SaveData.GetComponent<Button>().onClick.AddListener(() => LoadLevelReset("1"));
+            GameObject menuButton = GameObject.Find("Menu Button");
+            menuButton.GetComponent<Button>().onClick.AddListener(() => LoadLevel("Menu"));
+            menuButton = GameObject.Find("Restart Button");
+            menuButton.GetComponent<Button>().onClick.AddListener(() => LoadLevelReset("1"));
         }
         
         if(SceneManager.GetActiveScene().name == "Menu") 

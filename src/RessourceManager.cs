@@ -83,24 +83,24 @@ public class RessourceManager : MonoBehaviour {
 
 	void Draw()
 	{
-		GeneratePartCircle green = GameObject.Find ("Part Circle Red").GetComponent<GeneratePartCircle> ();
-		GeneratePartCircle red = GameObject.Find ("Part Circle Green").GetComponent<GeneratePartCircle> ();
-		GeneratePartCircle blue = GameObject.Find ("Part Circle Cyan").GetComponent<GeneratePartCircle> ();
+		GeneratePartCircle redCircle = GameObject.Find ("Part Circle Red").GetComponent<GeneratePartCircle> ();
+		GeneratePartCircle greenCircle = GameObject.Find ("Part Circle Green").GetComponent<GeneratePartCircle> ();
+		GeneratePartCircle cyanCircle = GameObject.Find ("Part Circle Cyan").GetComponent<GeneratePartCircle> ();
 
 		// colors[2] fills "Part Circle Red", colors[0] fills "Part Circle Green", colors[1] fills
 		// "Part Circle Cyan". Fill is value / maxResource, so 50 of 100 gives 0.5.
 		foreach (Color key in ressource.Keys) {
 			if(key == OutskirtsColor.colors[2][0])
 			{
-				green.ChangeLoadding((float)ressource[key] / (float)maxResource);
+				redCircle.ChangeLoadding((float)ressource[key] / (float)maxResource);
 			}
 			if(key == OutskirtsColor.colors[0][0])
 			{
-				red.ChangeLoadding((float)ressource[key] / (float)maxResource);
+				greenCircle.ChangeLoadding((float)ressource[key] / (float)maxResource);
 			}
 			if(key == OutskirtsColor.colors[1][0])
 			{
-				blue.ChangeLoadding((float)ressource[key] / (float)maxResource);
+				cyanCircle.ChangeLoadding((float)ressource[key] / (float)maxResource);
 			}
 		}
 	}

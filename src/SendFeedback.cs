@@ -130,10 +130,10 @@ public class SendFeedback : MonoBehaviour
 		RetryButton.SetActive (false);
 		if (GameObject.Find ("Status Text") != null)
 			GameObject.Find ("Status Text").GetComponent<Text> ().text = "Waiting Answer ...";
-		StartCoroutine (SendI ());
+		StartCoroutine (SendForm ());
 	}
 
-	IEnumerator SendI ()
+	IEnumerator SendForm ()
 	{
 		WWWForm form = new WWWForm ();
 		form.AddField ("email", EmailInput.text);
