@@ -44,7 +44,7 @@ public class BombManager : MonoBehaviour {
                 // Damage is a third of that color's resource.
                 newBomb.GetComponent<BombImpact>().damage = rm.ressource[OutskirtsColor.colors[j % 3][0]]/3;
                 // The shake candidate is endScale / stepScale × 0.2; only this launch's largest is kept.
-                shakeCandidate = (newBomb.GetComponent<DrawCircle>().endScale / newBomb.GetComponent<DrawCircle>().stepScale) * 2e-1f;
+                shakeCandidate = (newBomb.GetComponent<DrawCircle>().endScale / newBomb.GetComponent<DrawCircle>().stepScale) * 0.2f;
                 if (shakeCandidate > shake)
                 {
                     shake = shakeCandidate;

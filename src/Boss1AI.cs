@@ -229,8 +229,7 @@ public class Boss1AI : MonoBehaviour
             {
                 spawnZone = new GameObject[12];
 
-                GameObject sad = new GameObject();
-                spawnParent = sad;
+                spawnParent = new GameObject();
 
                 // Builds four clusters 90 degrees apart, each with three points 12 degrees apart
                 // (PI/15). Index i*3+j keeps each cluster contiguous.
@@ -242,9 +241,9 @@ public class Boss1AI : MonoBehaviour
                         float y = 0.5f * Mathf.Sin(((Mathf.PI / 2f) * i) + ((Mathf.PI / 15f) * j));
 
                         GameObject a = new GameObject();
-                        sad.transform.position = Vector3.zero;
+                        spawnParent.transform.position = Vector3.zero;
 
-                        a.transform.parent = sad.transform;
+                        a.transform.parent = spawnParent.transform;
                         a.transform.position = new Vector3(x, y, 0f);
 
                         spawnZone[(int)i * 3 + (int)j] = a;
@@ -290,10 +289,9 @@ public class Boss1AI : MonoBehaviour
             a.transform.position = spawnPoint.transform.position;
             a.GetComponent<moveFoward>().speed = 2f;
 
-            Vector3 origine = new Vector3(0, 1f, 0);
             // This turns relative to the bullet's current rotation. Starting from identity, its
             // local up ends up pointing from the world origin out through the spawn point.
-            var angSec = AngleSigned(spawnPoint.transform.position, origine, -Vector3.forward);
+            var angSec = AngleSigned(spawnPoint.transform.position, Vector3.up, -Vector3.forward);
             a.transform.Rotate(new Vector3(0, 0, angSec));
             // Colours cycle through three ids around the ring.
             a.GetComponent<ColorManager>().actualIdColor = id % 3;

@@ -74,8 +74,8 @@ public class Boss3AI : MonoBehaviour
                 {
                     // 1.25663706 rad is 72°, which spaces five points evenly on a circle of radius
                     // 0.5.
-                    float x = 0.5f * (float)Mathf.Cos(1.25663706f * i);
-                    float y = 0.5f * (float)Mathf.Sin(1.25663706f * i);
+                    float x = 0.5f * Mathf.Cos(1.25663706f * i);
+                    float y = 0.5f * Mathf.Sin(1.25663706f * i);
 
                     GameObject spawnPoint = new GameObject();
                     spawnParentEnnemies.transform.position = Vector3.zero;
@@ -93,8 +93,8 @@ public class Boss3AI : MonoBehaviour
                     if (i * 4.5f % 72 == 0)
                         continue;
                     
-                    float x = 0.5f * (float)Mathf.Cos(0.07853981634f * i);
-                    float y = 0.5f * (float)Mathf.Sin(0.07853981634f * i);
+                    float x = 0.5f * Mathf.Cos(0.07853981634f * i);
+                    float y = 0.5f * Mathf.Sin(0.07853981634f * i);
 
                     GameObject spawnPoint = new GameObject();
                     spawnParent.transform.position = Vector3.zero;
@@ -164,8 +164,8 @@ public class Boss3AI : MonoBehaviour
                 spawnParentBis.transform.localScale = Vector3.one;
                 for (float i = 0; i < 5; i++)
                 {
-                    float x = 0.5f * (float)Mathf.Cos(1.25663706f * i);
-                    float y = 0.5f * (float)Mathf.Sin(1.25663706f * i);
+                    float x = 0.5f * Mathf.Cos(1.25663706f * i);
+                    float y = 0.5f * Mathf.Sin(1.25663706f * i);
 
                     GameObject spawnPoint = new GameObject();
                     spawnPoint.transform.parent = spawnParentBis.transform;
@@ -235,8 +235,7 @@ public class Boss3AI : MonoBehaviour
             bullet.transform.position = Vector3.zero;
             bullet.GetComponent<moveFoward>().speed = 2f;
 
-            Vector3 axis = new Vector3(0, 1, 0);
-            float angle = AngleSigned(spawn.transform.position, axis, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.position, Vector3.up, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = i%3;
             bullet.GetComponent<ColorManager>().SetColor(bullet.GetComponent<ColorManager>().actualIdColor);
@@ -255,7 +254,6 @@ public class Boss3AI : MonoBehaviour
         spawnZone[0].transform.parent.transform.Rotate(new Vector3(0, 0, ang));
 
         if (!isShooting) return;
-        int i = 0;
         foreach (var spawn in spawnZone)
         {
             GameObject bullet = bm.GetBullet(bulletType);
@@ -264,8 +262,7 @@ public class Boss3AI : MonoBehaviour
             bullet.transform.position = spawn.transform.position;
             bullet.GetComponent<moveFoward>().speed = 2f;
       
-            Vector3 axis = new Vector3(0, 1, 0);
-            float angle = AngleSigned(spawn.transform.position, axis, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.position, Vector3.up, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = colorId;
             bullet.GetComponent<ColorManager>().SetColor(bullet.GetComponent<ColorManager>().actualIdColor);
@@ -273,8 +270,6 @@ public class Boss3AI : MonoBehaviour
            
             // This runs last, so the catch-up movement uses the position and heading set above.
             bullet.GetComponentInChildren<Move>().DoMove(delta);
-            
-            i++;
         }
     }
 
@@ -287,7 +282,6 @@ public class Boss3AI : MonoBehaviour
         spawnZone[0].transform.parent.transform.Rotate(new Vector3(0, 0, ang));
 
         if (!isShooting) return;
-        int i = 0;
         foreach (var spawn in spawnZone)
         {
             GameObject bullet = Instantiate(obj);
@@ -301,7 +295,6 @@ public class Boss3AI : MonoBehaviour
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = colorId;
             bullet.GetComponentInChildren<Move>().DoMove(delta);
-            i++;
         }
     }
 }

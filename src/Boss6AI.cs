@@ -288,10 +288,9 @@ public class Boss6AI : MonoBehaviour
             bullet.transform.position = spawn.transform.position;
             bullet.GetComponent<moveFoward>().speed = 2;
 
-            Vector3 v = new Vector3(0, 1, 0);
             // Each bullet is turned by the angle between its spawn position, measured from the
             // world origin, and world up, so every bullet points outward from the origin.
-            float angle = AngleSigned(spawn.transform.position, v, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.position, Vector3.up, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
 
             bullet.GetComponent<ColorManager>().actualIdColor = j % 3;
@@ -311,7 +310,6 @@ public class Boss6AI : MonoBehaviour
         if (!isShooting)
             return;
 
-        int j = 0;
         foreach (var spawn in spawnZone)
         {
             var bullet = Instantiate(obj);
@@ -320,13 +318,10 @@ public class Boss6AI : MonoBehaviour
             bullet.transform.position = spawn.transform.position;
             bullet.GetComponent<moveFoward>().speed = 2;
 
-            Vector3 v = new Vector3(0, 1, 0);
-            float angle = AngleSigned(spawn.transform.position, v, -Vector3.forward);
+            float angle = AngleSigned(spawn.transform.position, Vector3.up, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
 
             bullet.GetComponent<ColorManager>().actualIdColor = colorId;
-
-            j++;
         }
     }
 
@@ -342,7 +337,6 @@ public class Boss6AI : MonoBehaviour
         if (!isShooting)
             return;
 
-        int j = 0;
         foreach (var spawn in spawnZone)
         {
             var bullet = Instantiate(obj);
@@ -354,8 +348,6 @@ public class Boss6AI : MonoBehaviour
             float angle = AngleSigned(spawn.transform.localPosition.normalized, v, -Vector3.forward);
             bullet.transform.Rotate(new Vector3(0, 0, angle));
             bullet.GetComponent<ColorManager>().actualIdColor = colorId;
-
-            j++;
         }
     }
 }

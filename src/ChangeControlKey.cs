@@ -69,7 +69,7 @@ public class ChangeControlKey : MonoBehaviour {
                     if (Input.GetKeyDown(kcode))
                     {
                         GetComponentInChildren<Text>().text = KeyCode.None.ToString();
-                        PlayerPrefs.SetInt(Key, (int)0);
+                        PlayerPrefs.SetInt(Key, (int)KeyCode.None);
                         GameObject.Find("GameManager").GetComponent<InputManager>().UpdateKeys();
                         isFocus = false;
                         es.enabled = true;
@@ -91,7 +91,7 @@ public class ChangeControlKey : MonoBehaviour {
                                 int keycode = PlayerPrefs.GetInt(key, -1);
                                 if (keycode != -1 && keycode == (int)kcode)
                                 {
-                                    PlayerPrefs.SetInt(key, 0);
+                                    PlayerPrefs.SetInt(key, (int)KeyCode.None);
                                     foreach (GameObject go in AnotherControlsButton)
                                     {
                                         if (go.GetComponent<ChangeControlKey>().Key == key)

@@ -240,7 +240,7 @@ public class CinematicManager : MonoBehaviour {
             if (timeAnimation < 7.9f)
             {
                 Vector3 posPStart1 = new Vector3(0, -3.5f, 0);
-                Vector3 posPEnd1 = new Vector3(0, 0, 0);
+                Vector3 posPEnd1 = Vector3.zero;
                 Vector3 vpP1 = (posPEnd1 - posPStart1);
                 float t = interpolate.Get();
                 GameObject.Find("Player").transform.position = posPStart1 + vpP1 * t;

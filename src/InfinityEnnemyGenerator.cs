@@ -34,7 +34,7 @@ public class InfinityEnnemyGenerator : EnnemyGenerator {
 
                     if (rndRatio >= stop && rndRatio < stop+ennemy.percent)
                     {
-                        GameObject instantiated = (GameObject)Instantiate(ennemy.part);
+                        GameObject instantiated = Instantiate(ennemy.part);
                         float angle = Random.Range(0, 359);
                         instantiated.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
                         instantiated.transform.position = gameObject.transform.position;

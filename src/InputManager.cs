@@ -109,7 +109,7 @@ public class InputManager : MonoBehaviour
         configInput["Shoot"] = shoot;
         // The movement keys have no default: unbound (None) they never move the player.
         foreach (string direction in new string[] { "Up", "Down", "Left", "Right" })
-            configInput[direction] = (KeyCode)PlayerPrefs.GetInt(direction + "Key", 0);
+            configInput[direction] = (KeyCode)PlayerPrefs.GetInt(direction + "Key", (int)KeyCode.None);
     }
 
     /////////////////////////////////
@@ -298,15 +298,12 @@ public class InputManager : MonoBehaviour
     private void ChangeColorByGui()
     {
         //gui mouse
-        Vector2 vdir;
-        vdir = new Vector2();
+        Vector2 vdir = new Vector2();
         vdir.x = Input.GetAxis("Mouse X");
         vdir.y = Input.GetAxis("Mouse Y");
         LineRenderer lr = guiMouse.GetComponent<LineRenderer>();
-        Vector3 tmpv = guiMousePosition;
-        tmpv.x += speed * vdir.x;
-        tmpv.y += speed * vdir.y;
-        guiMousePosition = tmpv;
+        guiMousePosition.x += speed * vdir.x;
+        guiMousePosition.y += speed * vdir.y;
         // Inside the 0.6 dead zone the pointer moves but the colour stays the same.
         if (guiMousePosition.magnitude < 0.6f)
         {
@@ -318,8 +315,7 @@ public class InputManager : MonoBehaviour
             guiMousePosition = guiMousePosition.normalized * 1.35f;
         }
         lr.SetPosition(1, guiMousePosition);
-        Vector3 baseVector = Vector3.right;
-        float angle = AngleSigned(guiMousePosition, (baseVector), -Vector3.forward);
+        float angle = AngleSigned(guiMousePosition, Vector3.right, -Vector3.forward);
         // Maps the angle into 0 to 360 degrees, clockwise from +X because the normal is -forward.
         angle %= 360;
         if (angle < 0)

@@ -163,7 +163,7 @@ public class LeaderboardManager : MonoBehaviour
             }
             if(text.name == "Score Text")
             {
-                text.text = ScoreManager.FormatScore(Convert.ToInt64(score));
+                text.text = ScoreManager.FormatScore(score);
             }
         }
     }

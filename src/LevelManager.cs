@@ -148,7 +148,7 @@ public class LevelManager : MonoBehaviour {
     {
         // Reads currentLevel as an index into levelArray; the menu and random loaders reset it to
         // 0.
-        return currentLevel == levelArray.Length - 1 ? true : false;
+        return currentLevel == levelArray.Length - 1;
     }
 
     public void LoadLevel(int level)

@@ -64,7 +64,7 @@ public class LifeManager : MonoBehaviour {
         // The dead body takes the colour and pose of the object, as in ShieldManager.
         if (DeadBody != null)
         {
-            GameObject piece = Instantiate(DeadBody) as GameObject;
+            GameObject piece = Instantiate(DeadBody);
             piece.GetComponent<SplitSpriteInTriangle>().Generate(GetComponent<ColorManager>().actualIdColor);
             piece.transform.position = transform.position;
             piece.transform.rotation = transform.rotation;

@@ -85,17 +85,14 @@ public class ScoreManager : MonoBehaviour {
 	{
 		string output = string.Empty;
 		for (long i = inputScore; i > 0L; i /= 1000L) {
-			string ret;
-			ret = (i % 1000L).ToString ();
+			string ret = (i % 1000L).ToString ();
 			if (i >= 1000L) {
 				if (ret == "0") {
 					output = " 000" + output;
 				} else {
 					if (ret.Length < 3) {
-						int times = 0;
 						while (ret.Length < 3) {
 							ret = "0" + ret;
-							times += 1;
 						}
 					}
 					output = " " + ret + output;
@@ -140,10 +137,9 @@ public class ScoreManager : MonoBehaviour {
 		scoreText.GetComponent<DisplayTextOnCircle>().str = string.Empty + GetTotalScore();
 		multiplicatorText.GetComponent<Text>().text = "×" + multiplicator.ToString();
 		scoreText.SendMessage("Draw", SendMessageOptions.DontRequireReceiver);
-		float percent;
 		// Shows progress within the current block of nbScoreByCircle points: 2350 with 1000 gives
 		// 0.35. A value of 0 throws on the modulo.
-		percent = (float)(playerScore % nbScoreByCircle) / (float)nbScoreByCircle;
+		float percent = (float)(playerScore % nbScoreByCircle) / (float)nbScoreByCircle;
 		scoreCircle.GetComponent<GeneratePartCircle> ().ChangeLoadding (percent);
 	}
 

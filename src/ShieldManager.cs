@@ -25,7 +25,7 @@ public class ShieldManager : MonoBehaviour {
 		// seventh pass near 2π, which would overrun the six-slot array.
 		for (float ang = 0; System.Math.Round(ang, 5) < System.Math.Round(360 * Mathf.Deg2Rad, 5); ang += 60 * Mathf.Deg2Rad)
 		{
-			GameObject ins = (GameObject) Instantiate(shield);
+			GameObject ins = Instantiate(shield);
 			// Colour and parent cycle 0,1,2, so each parent holds rings i and i+3, 180° apart.
 			ins.GetComponent<ColorManager>().actualIdColor = i % 3;
 			Vector3 pos = this.transform.position;
@@ -129,7 +129,7 @@ public class ShieldManager : MonoBehaviour {
 		// set, spawns debris in its colour and pose.
 		GameObject prefab = col.gameObject.GetComponent<LifeManager> ().DeadBody;
 		if (prefab != null) {
-			GameObject piece = Instantiate (prefab) as GameObject;
+			GameObject piece = Instantiate (prefab);
 			piece.GetComponent<SplitSpriteInTriangle> ().Generate (col.gameObject.GetComponent<ColorManager> ().actualIdColor);
 			piece.transform.position = col.gameObject.transform.position;
 			piece.transform.rotation = col.gameObject.transform.rotation;
