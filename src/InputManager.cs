@@ -113,7 +113,7 @@ public class InputManager : MonoBehaviour
     }
 
     /////////////////////////////////
-    /// Unity end of life methods ///
+    /// Unity life cycle methods  ///
     /////////////////////////////////
 
     void Start ()
@@ -207,7 +207,7 @@ public class InputManager : MonoBehaviour
 	}
     
     /////////////////////////////////
-    /// Moving player methodes    ///
+    /// Moving player methods     ///
     /////////////////////////////////
     private void MovePlayer(float x, float y, bool add)
     {
@@ -242,7 +242,7 @@ public class InputManager : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("KeyboardInputType") && PlayerPrefs.GetString("KeyboardInputType") == "Polar")
         {
-            // COORD Polaire
+            // Polar coordinates
             Vector3 player = MessageTarget.transform.parent.transform.position;
             float r = Mathf.Sqrt(Mathf.Pow(player.x, 2) + Mathf.Pow(player.y, 2));
             // Half-angle form of atan2; it breaks when x + r is 0, meaning the player is on the

@@ -440,8 +440,7 @@ public class LeaderboardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Repeats the Start setup for later scene loads, but adds only the button listener; the input
-    /// field's onEndEdit is not wired on this path.
+    /// Repeats the Start setup for later scene loads, without reloading the table from PlayerPrefs.
     /// </summary>
     void OnLevelWasLoaded(int level)
     {

@@ -135,7 +135,7 @@ public class LevelManager : MonoBehaviour {
                     i++;
                 }
 
-                // on cherche ou on est dans
+                // Where the scene stands in levelArray, if it is there.
                 if (i < levelArray.Length)
                     currentLevel = i;
                 SceneManager.LoadScene(changeLevelId);

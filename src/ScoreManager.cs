@@ -114,7 +114,7 @@ public class ScoreManager : MonoBehaviour {
 	{
 		InputManager.LockCursor(false);
 
-		// elem deja actif
+		// Already open.
 		if (scorePanel.activeSelf)
 			return;
 
